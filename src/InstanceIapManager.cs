@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class InstanceIapManager : MonoBehaviour {
+
+	public GameObject iapManagerPro;
+
+	void Awake ()
+	{
+		GameObject iapmanager = Instantiate (iapManagerPro) as GameObject;
+
+		Destroy (this.gameObject);
+	}
+}
