@@ -35,7 +35,7 @@ public class AttackFinalBossWorld2 : MonoBehaviour {
     public int damageBlaster;
 
     /// <summary>
-    /// Never assigned here, so Alert needs it set some other way before DiveAlert runs.
+    /// Set in Start from the alert array of the FormationSpawn two levels up.
     /// </summary>
     private GameObject alert;
     private GameObject boundary;
@@ -62,6 +62,7 @@ public class AttackFinalBossWorld2 : MonoBehaviour {
         maxLive = enemyLive.live;
         plane = GameObject.FindGameObjectWithTag("Plane");
         player = GameObject.FindGameObjectWithTag("Player");
+        alert = transform.parent.parent.GetComponent<FormationSpawn>().alert[1];
         // Assumes exactly one BoundarySize object in the scene. With none, this throws before
         // BoundaryBoss can run.
         boundary = FindObjectOfType<BoundarySize>().gameObject;

@@ -36,7 +36,7 @@ public class AttackFinalBossWorld3 : MonoBehaviour {
 
 
     /// <summary>
-    /// Never assigned here, so Alert needs it set some other way before DiveAlert runs.
+    /// Set in Start from the alert array of the FormationSpawn two levels up.
     /// </summary>
     private GameObject alert;
     private GameObject boundary;
@@ -62,6 +62,7 @@ public class AttackFinalBossWorld3 : MonoBehaviour {
         animator = GetComponent<Animator>();
         plane = GameObject.FindGameObjectWithTag("Plane");
         player = GameObject.FindGameObjectWithTag("Player");
+        alert = transform.parent.parent.GetComponent<FormationSpawn>().alert[1];
         boundary = FindObjectOfType<BoundarySize>().gameObject;
         Debug.Log(boundary);
         soundAttack = GameObject.Find("Sounds/SoundBlasterEnemy").GetComponent<AudioSource>();

@@ -29,7 +29,7 @@ public class AttackFinalBossWorld5 : MonoBehaviour {
     public int damageBlaster;
 
     /// <summary>
-    /// Start never assigns alert, so Alert() throws unless alert is set elsewhere.
+    /// Set in Start from the alert array of the FormationSpawn two levels up.
     /// </summary>
     private GameObject alert;
     private GameObject boundary;
@@ -57,6 +57,7 @@ public class AttackFinalBossWorld5 : MonoBehaviour {
         plane = GameObject.FindGameObjectWithTag("Plane");
 
         player = GameObject.FindGameObjectWithTag("Player");
+        alert = transform.parent.parent.GetComponent<FormationSpawn>().alert[1];
 
         // Start throws if no BoundarySize is in the scene.
         boundary = FindObjectOfType<BoundarySize>().gameObject;

@@ -82,14 +82,15 @@ public class DataGame : MonoBehaviour
     }
 
     /// <summary>
-    /// File.Create overwrites any existing save. It throws if the gamesave folder does not exist,
-    /// because nothing here creates that folder.
+    /// File.Create overwrites any existing save. The gamesave folder is created first, so the first
+    /// launch can write it.
     /// </summary>
     public void SaveGame()
     {
         SaveData save = CreateSaveGameObject();
 
         BinaryFormatter bf = new BinaryFormatter();
+        Directory.CreateDirectory(Application.persistentDataPath + "/gamesave");
         FileStream file = File.Create(Application.persistentDataPath + "/gamesave/gamesave.save");
         bf.Serialize(file, save);
         file.Close();
