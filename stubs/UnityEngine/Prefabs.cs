@@ -191,7 +191,10 @@ namespace UnityEngine
             set { dataPath = value; }
         }
 
-        /// <summary>A GameObject kept out of the scene, as a prefab asset: no messages, not found by any Find.</summary>
+        /// <summary>
+        /// A GameObject kept out of the scene, as a prefab asset: no messages, not found by any Find.
+        /// Given a parent, it is the parent's child, in the asset or in the scene as the parent is.
+        /// </summary>
         public static GameObject Prefab(string name, Transform parent = null)
         {
             GameObject go = new GameObject(name, false);

@@ -1,0 +1,222 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Runtime.Serialization;
+using Digicrafts.IAP.Pro;
+using Google;
+using Google.Impl;
+using GooglePlayGames;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class CloudShopTests : SceneTest
+{
+    GPGManager gpg;
+    GPG_CloudSaveSystem cloud;
+
+    public CloudShopTests()
+    {
+        // The games service keeps whoever signed in for the whole run, as a device does.
+        if (Social.Active is PlayGamesPlatform)
+        {
+            PlayGamesPlatform.Instance.SignOut();
+        }
+    }
+
+    static string Local(string file) { return Application.persistentDataPath + "/gamesave/" + file; }
+
+    // The saved games the game names, in the folder that stands for the cloud.
+    static string Cloud(string name) { return Application.persistentDataPath + "/cloud/" + name; }
+
+    static int Coins() { return IAPInventoryManager.GetCurrency("coin").Balance; }
+
+    /// <summary>The menu scene: progress, the IAP inventory, the Google buttons and the cloud panels.</summary>
+    void BuildMenu()
+    {
+        var ships = Make("SpaceShipData");
+        Make("Model1", ships.transform);
+        var worlds = Make("WorldsData");
+        Make("World1", worlds.transform);
+        var data = Make("DataGame").AddComponent<DataGame>();
+        data.SpaceShipData = ships;
+        data.WorldsData = worlds;
+        var iap = Make("IAPManagerPro");
+        iap.AddComponent<IAPInventoryManager>();
+        gpg = Make("GPGManager").AddComponent<GPGManager>();
+        gpg.textButtonConect = Make("LoginText").AddComponent<Text>();
+        gpg.textButtonConect.text = "SIGN IN WITH GOOGLE";
+        gpg.ButtonsAndroid = new[] { Make("SaveButton"), Make("LoadButton") };
+        cloud = Make("CloudSave").AddComponent<GPG_CloudSaveSystem>();
+        cloud.saveComplete = Make("SaveComplete");
+        cloud.loadComplete = Make("LoadComplete");
+        cloud.loadNotFound = Make("LoadNotFound");
+        foreach (var go in new[] { ships, worlds, data.gameObject, iap, gpg.gameObject, cloud.gameObject })
+        {
+            go.SetActive(true);
+        }
+        Host.Frame();
+    }
+
+    [Fact]
+    public void SignsInSavesBothFilesToTheCloudAndLoadsThemBack()
+    {
+        BuildMenu();
+        Assert.All(gpg.ButtonsAndroid, b => Assert.True(b.activeSelf));
+        Assert.Same(PlayGamesPlatform.Instance, Social.Active);
+
+        gpg.Login();
+        Assert.True(Social.localUser.authenticated);
+        Assert.Equal("SIGN OUT WITH GOOGLE", gpg.textButtonConect.text);
+        gpg.Login();
+        Assert.False(Social.localUser.authenticated);
+        Assert.Equal("SIGN IN WITH GOOGLE", gpg.textButtonConect.text);
+
+        DataGame.instance.CoinsPlayer = 40;
+        DataGame.instance.SaveGame();
+        IAPInventoryManager.GetCurrency("coin").SetBalanceForTests(120);
+        gpg.ButtonSave(); // signed out: signs in first, then saves
+        Assert.True(Social.localUser.authenticated);
+        Assert.Equal("SIGN OUT WITH GOOGLE", gpg.textButtonConect.text);
+        Assert.True(cloud.saveComplete.activeSelf);
+        Assert.False(cloud.loadComplete.activeSelf);
+
+        // The player plays on: both local files change.
+        DataGame.instance.CoinsPlayer = 999;
+        DataGame.instance.SaveGame();
+        IAPInventoryManager.GetCurrency("coin").SetBalanceForTests(5);
+
+        gpg.ButtonLoad();
+        Assert.True(cloud.loadComplete.activeSelf);
+        Host.Frame();
+        Assert.True(DataGame.instance == null);
+        Assert.Null(GameObject.Find("IAPManagerPro"));
+
+        // The next scene's DataGame and inventory read the files brought back from the cloud.
+        new GameObject("DataGame").AddComponent<DataGame>();
+        new GameObject("IAPManagerPro").AddComponent<IAPInventoryManager>();
+        Host.Frame();
+        Assert.Equal(40, DataGame.instance.CoinsPlayer);
+        Assert.True(DataGame.instance.PlayerShips["Model1"]);
+        Assert.Equal(120, Coins());
+
+        // The picker offers the player's saves; the player picks the first one.
+        var log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            cloud.showUI();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Contains("gamesave_starwings picked in \"" + Social.localUser.userName + "'s saves\"", log.ToString());
+    }
+
+    [Fact]
+    public void ACloudLoadWithNothingSavedOrAForeignTypeLeavesTheLocalFiles()
+    {
+        BuildMenu();
+        IAPInventoryManager.GetCurrency("coin").SetBalanceForTests(120);
+        byte[] save = File.ReadAllBytes(Local("gamesave.save"));
+        byte[] iap = File.ReadAllBytes(Local("data.dat"));
+
+        // Nothing saved yet: both saved games open empty and nothing is merged.
+        gpg.ButtonLoad();
+        Host.Frame();
+        Assert.False(cloud.loadComplete.activeSelf);
+        Assert.True(DataGame.instance);
+        Assert.NotNull(GameObject.Find("IAPManagerPro"));
+
+        byte[] foreign = SerializeClass.SerializeToByteArray(new ArrayList { 1.5 });
+        File.WriteAllBytes(Cloud("gamesave_starwings"), foreign);
+        Assert.Throws<SerializationException>(() => gpg.ButtonLoad());
+
+        File.WriteAllBytes(Cloud("gamesave_starwings"), new byte[0]);
+        File.WriteAllBytes(Cloud("gamesave_starwings1"), foreign);
+        Assert.Throws<SerializationException>(() => gpg.ButtonLoad());
+
+        Assert.Equal(save, File.ReadAllBytes(Local("gamesave.save")));
+        Assert.Equal(iap, File.ReadAllBytes(Local("data.dat")));
+        Assert.False(cloud.loadComplete.activeSelf);
+    }
+
+    [Fact]
+    public void InstanceIapManagerCreatesTheInventoryAndTheShopSpendsCoins()
+    {
+        var prefab = Host.Prefab("IAPManagerPro");
+        prefab.AddComponent<IAPInventoryManager>();
+        var starter = Make("InstanceIapManager");
+        starter.AddComponent<InstanceIapManager>().iapManagerPro = prefab;
+        starter.SetActive(true);
+        Host.Frame();
+        Assert.Null(Object.FindObjectOfType<InstanceIapManager>());
+        Assert.NotNull(Object.FindObjectOfType<IAPInventoryManager>());
+
+        IAPInventoryManager.GetCurrency("coin").SetBalanceForTests(100);
+        var shop = new GameObject("Shop").AddComponent<CoinsShop>();
+        shop.Consume(30);
+        Assert.Equal(70, Coins());
+        shop.Consume(80); // more than the balance: refused
+        Assert.Equal(70, Coins());
+        shop.Consume(70);
+        Assert.Equal(0, Coins());
+    }
+
+    [Fact]
+    public void NativeFutureReadsTheFinishedSignIn()
+    {
+        var user = new GoogleSignInUser
+        {
+            DisplayName = "Zoë Núñez",
+            Email = "zoe@example.com",
+            FamilyName = "Núñez",
+            GivenName = "Zoë",
+            IdToken = "id-token-1",
+            AuthCode = "auth-code-1",
+            ImageUrl = new Uri("https://example.com/zoe.png"),
+            UserId = "10442"
+        };
+        IntPtr handle = GoogleSignInImpl.GoogleSignIn_CompleteSignIn((int)GoogleSignInStatusCode.Success, user);
+        var future = new NativeFuture(handle);
+        Assert.False(future.Pending);
+        Assert.Equal(GoogleSignInStatusCode.Success, future.Status);
+        GoogleSignInUser got = future.Result;
+        Assert.Equal(user.DisplayName, got.DisplayName);
+        Assert.Equal(user.Email, got.Email);
+        Assert.Equal(user.FamilyName, got.FamilyName);
+        Assert.Equal(user.GivenName, got.GivenName);
+        Assert.Equal(user.IdToken, got.IdToken);
+        Assert.Equal(user.AuthCode, got.AuthCode);
+        Assert.Equal(user.ImageUrl, got.ImageUrl);
+        Assert.Equal(user.UserId, got.UserId);
+
+        future.Dispose(); // frees the library's future: the handle is gone
+        Assert.Throws<InvalidOperationException>(() => new NativeFuture(handle).Pending);
+
+        var canceled = new NativeFuture(
+            GoogleSignInImpl.GoogleSignIn_CompleteSignIn((int)GoogleSignInStatusCode.Canceled, null));
+        Assert.Equal(GoogleSignInStatusCode.Canceled, canceled.Status);
+        Assert.Null(canceled.Result);
+        canceled.Dispose();
+    }
+
+    [Fact]
+    public void SignInHelperObjectIsOneObjectKeptAcrossScenes()
+    {
+        Host.AddScene("Scenes/Menu", () => { });
+        SignInHelperObject helper = SignInHelperObject.Instance;
+        Assert.Equal("GoogleSignInHelperObject", helper.gameObject.name);
+        Assert.Same(helper, SignInHelperObject.Instance);
+
+        SceneManager.LoadScene(0);
+        Host.Frame();
+        Assert.True(helper);
+        Assert.Same(helper, SignInHelperObject.Instance);
+        Assert.Single(Object.FindObjectsOfType<SignInHelperObject>());
+    }
+}
