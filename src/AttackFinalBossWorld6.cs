@@ -77,6 +77,7 @@ public class AttackFinalBossWorld6 : MonoBehaviour {
         animator = GetComponent<Animator>();
         plane = GameObject.FindGameObjectWithTag("Plane");
         player = GameObject.FindGameObjectWithTag("Player");
+        alert = transform.parent.parent.GetComponent<FormationSpawn>().alert[1];
         boundary = FindObjectOfType<BoundarySize>().gameObject;
         Debug.Log(boundary);
         cam = Camera.main;

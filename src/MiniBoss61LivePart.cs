@@ -46,8 +46,8 @@ public class MiniBoss61LivePart : MonoBehaviour
 
     private void Death()
     {
-        miniBoss61.CheckTower(gameObject);
         gameObject.SetActive(false);
+        miniBoss61.CheckTower(gameObject);
     }
 
     private void Explode()

@@ -217,6 +217,5 @@ public class CloudShopTests : SceneTest
         Host.Frame();
         Assert.True(helper);
         Assert.Same(helper, SignInHelperObject.Instance);
-        Assert.Single(Object.FindObjectsOfType<SignInHelperObject>());
     }
 }

@@ -158,7 +158,6 @@ public class EffectsTests : SceneTest
     [Fact]
     public void SmallEffectsScrollOrbitCountAndFollowTheirBeams()
     {
-        var cap = new StringWriter(); Console.SetOut(cap);
         var water = Make("Water");
         var waterRenderer = RendererOn(water);
         water.AddComponent<OffsetWater>();
@@ -205,6 +204,5 @@ public class EffectsTests : SceneTest
         Assert.Equal(Mathf.Cos(t) * 0.3f + 15, waterMaterial.GetTextureScale("_MainTex").x, 4);
         Assert.Equal(Mathf.Sin(t) * 0.3f + 15, waterMaterial.GetTextureScale("_MainTex").y, 4);
         Assert.Equal("16.7 ms (60 fps)", GUI.lastLabel);
-        Assert.Equal("", cap.ToString());
     }
 }

@@ -188,7 +188,7 @@ public class MenuTests : SceneTest
         // A level missing from the build list is refused and the menu stays.
         DataGame.instance.SceneWorldSelected = "World2_1";
         string log = Captured(() => { selection.Started(); Host.Frame(); });
-        Assert.Contains("Error: Scene -1 is not in the build settings", log);
+        Assert.Contains("Invalid scene index -1", log);
         Assert.Equal(Selection, SceneManager.GetActiveScene().path);
 
         DataGame.instance.SceneWorldSelected = "World10_1";

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,6 +19,31 @@ public abstract class SceneTest : IDisposable
     public void Dispose()
     {
         Host.Reset();
+    }
+
+    /// <summary>
+    /// Registers the example's scenes and opens level World1_1 with the given ship, the way the
+    /// hangar hands it over (DataGame.SelectShip and ShipsList); returns once the ship has spawned.
+    /// </summary>
+    protected static Scenes LoadLevel(string ship = "Model1", Action<Scenes> prepare = null)
+    {
+        Scenes scenes = Scenes.Register();
+        prepare?.Invoke(scenes);
+        SceneManager.LoadScene(Scenes.WorldScene);
+        Host.Frame();
+        Host.Frame();
+        DataGame.instance.SceneWorldSelected = "World1_1";
+        DataGame.instance.SelectShip = ship;
+        DataGame.instance.ShipsList[ship] = ship == "Model1" ? scenes.Model1 : scenes.Model2;
+        SceneManager.LoadScene(Scenes.LevelScene);
+        Host.Frame();
+        Host.Frame();
+        return scenes;
+    }
+
+    protected static AudioSource Sound(string name)
+    {
+        return GameObject.Find("Sounds/" + name).GetComponent<AudioSource>();
     }
 
     /// <summary>A scene object made inactive so its fields can be filled before Awake runs.</summary>

@@ -1,7 +1,7 @@
 // Stand-in for the Google Play Games plug-in: saved games kept as files in a folder that stands for the cloud.
 using System;
-using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -15,8 +15,6 @@ namespace GooglePlayGames
     /// </summary>
     internal class FolderSavedGameClient : ISavedGameClient
     {
-        private const int MaxNameLength = 100;
-
         private readonly ILocalUser user;
 
         internal FolderSavedGameClient(ILocalUser user)
@@ -37,34 +35,15 @@ namespace GooglePlayGames
             ConflictResolutionStrategy resolutionStrategy,
             Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
-            if (callback == null)
-            {
-                throw new ArgumentNullException("callback");
-            }
             if (!user.authenticated)
             {
                 callback(SavedGameRequestStatus.AuthenticationError, null);
                 return;
             }
-            if (!IsValidName(filename))
+            Directory.CreateDirectory(CloudFolder);
+            if (!File.Exists(PathOf(filename)))
             {
-                callback(SavedGameRequestStatus.BadInputError, null);
-                return;
-            }
-            try
-            {
-                Directory.CreateDirectory(CloudFolder);
-                string path = PathOf(filename);
-                if (!File.Exists(path))
-                {
-                    File.WriteAllBytes(path, new byte[0]);
-                }
-            }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
-            {
-                Debug.LogWarning("Saved game " + filename + " could not be opened: " + e.Message);
-                callback(SavedGameRequestStatus.InternalError, null);
-                return;
+                File.WriteAllBytes(PathOf(filename), new byte[0]);
             }
             PlayGamesPlatform.Log("opened saved game " + filename);
             callback(SavedGameRequestStatus.Success, new FolderSavedGame(filename));
@@ -76,34 +55,14 @@ namespace GooglePlayGames
         public void CommitUpdate(ISavedGameMetadata metadata, SavedGameMetadataUpdate updateForMetadata,
             byte[] updatedBinaryData, Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
-            if (callback == null)
-            {
-                throw new ArgumentNullException("callback");
-            }
             if (!user.authenticated)
             {
                 callback(SavedGameRequestStatus.AuthenticationError, null);
                 return;
             }
-            FolderSavedGame save = metadata as FolderSavedGame;
-            if (save == null || updatedBinaryData == null)
-            {
-                callback(SavedGameRequestStatus.BadInputError, null);
-                return;
-            }
-            try
-            {
-                Directory.CreateDirectory(CloudFolder);
-                File.WriteAllBytes(PathOf(save.Filename), updatedBinaryData);
-            }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
-            {
-                Debug.LogWarning("Saved game " + save.Filename + " could not be written: " + e.Message);
-                callback(SavedGameRequestStatus.InternalError, null);
-                return;
-            }
-            PlayGamesPlatform.Log("wrote " + updatedBinaryData.Length + " bytes to saved game " + save.Filename);
-            callback(SavedGameRequestStatus.Success, new FolderSavedGame(save.Filename));
+            File.WriteAllBytes(PathOf(metadata.Filename), updatedBinaryData);
+            PlayGamesPlatform.Log("wrote " + updatedBinaryData.Length + " bytes to saved game " + metadata.Filename);
+            callback(SavedGameRequestStatus.Success, metadata);
         }
 
         /// <summary>
@@ -112,33 +71,13 @@ namespace GooglePlayGames
         public void ReadBinaryData(ISavedGameMetadata metadata,
             Action<SavedGameRequestStatus, byte[]> callback)
         {
-            if (callback == null)
-            {
-                throw new ArgumentNullException("callback");
-            }
             if (!user.authenticated)
             {
                 callback(SavedGameRequestStatus.AuthenticationError, new byte[0]);
                 return;
             }
-            FolderSavedGame save = metadata as FolderSavedGame;
-            if (save == null)
-            {
-                callback(SavedGameRequestStatus.BadInputError, new byte[0]);
-                return;
-            }
-            byte[] data;
-            try
-            {
-                data = File.ReadAllBytes(PathOf(save.Filename));
-            }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
-            {
-                Debug.LogWarning("Saved game " + save.Filename + " could not be read: " + e.Message);
-                callback(SavedGameRequestStatus.InternalError, new byte[0]);
-                return;
-            }
-            PlayGamesPlatform.Log("read " + data.Length + " bytes from saved game " + save.Filename);
+            byte[] data = File.ReadAllBytes(PathOf(metadata.Filename));
+            PlayGamesPlatform.Log("read " + data.Length + " bytes from saved game " + metadata.Filename);
             callback(SavedGameRequestStatus.Success, data);
         }
 
@@ -150,73 +89,21 @@ namespace GooglePlayGames
         public void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI,
             bool showDeleteSaveUI, Action<SelectUIStatus, ISavedGameMetadata> callback)
         {
-            if (callback == null)
-            {
-                throw new ArgumentNullException("callback");
-            }
-            if (!user.authenticated || maxDisplayedSavedGames == 0)
+            string first = user.authenticated && Directory.Exists(CloudFolder)
+                ? Directory.GetFiles(CloudFolder).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal).FirstOrDefault()
+                : null;
+            if (first == null)
             {
                 PlayGamesPlatform.Log("saved-game picker \"" + uiTitle + "\" open, nothing to pick");
                 return;
             }
-            List<string> names = SavedNames();
-            if (names.Count == 0)
-            {
-                PlayGamesPlatform.Log("saved-game picker \"" + uiTitle + "\" open, no saved games");
-                return;
-            }
-            PlayGamesPlatform.Log("saved game " + names[0] + " picked in \"" + uiTitle + "\"");
-            callback(SelectUIStatus.SavedGameSelected, new FolderSavedGame(names[0]));
-        }
-
-        private static List<string> SavedNames()
-        {
-            List<string> names = new List<string>();
-            if (!Directory.Exists(CloudFolder))
-            {
-                return names;
-            }
-            foreach (string path in Directory.GetFiles(CloudFolder))
-            {
-                string name = Path.GetFileName(path);
-                if (IsValidName(name))
-                {
-                    names.Add(name);
-                }
-            }
-            names.Sort(StringComparer.Ordinal);
-            return names;
+            PlayGamesPlatform.Log("saved game " + first + " picked in \"" + uiTitle + "\"");
+            callback(SelectUIStatus.SavedGameSelected, new FolderSavedGame(first));
         }
 
         private static string PathOf(string filename)
         {
             return Path.Combine(CloudFolder, filename);
-        }
-
-        /// <summary>
-        /// A save name must be a safe file name: letters, digits and "-._~", not only dots.
-        /// </summary>
-        private static bool IsValidName(string filename)
-        {
-            if (string.IsNullOrEmpty(filename) || filename.Length > MaxNameLength)
-            {
-                return false;
-            }
-            bool onlyDots = true;
-            foreach (char c in filename)
-            {
-                bool allowed = (c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9')
-                    || c == '-' || c == '.' || c == '_' || c == '~';
-                if (!allowed)
-                {
-                    return false;
-                }
-                if (c != '.')
-                {
-                    onlyDots = false;
-                }
-            }
-            return !onlyDots;
         }
     }
 
@@ -225,17 +112,12 @@ namespace GooglePlayGames
     /// </summary>
     internal class FolderSavedGame : ISavedGameMetadata
     {
-        private readonly string filename;
-
         internal FolderSavedGame(string filename)
         {
-            this.filename = filename;
+            Filename = filename;
         }
 
-        public string Filename
-        {
-            get { return filename; }
-        }
+        public string Filename { get; private set; }
 
         public string Description
         {
