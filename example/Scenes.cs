@@ -87,6 +87,7 @@ public class Scenes
         Bill = Pickup("Bill");
 
         EnemyBlasterShot = Shot<EnemyBlaster>("EnemyBlaster");
+        EnemyBlasterShot.tag = "EnemyAttack";
         EnemyRocketShot = Shot<EnemyRocket>("EnemyRocket", r => { r.trail = Trail; r.explosion = Explosion; });
         EnemyRocketShot.tag = "EnemyRocket";
         Blaster = Shot<Blaster>("Blaster", b => b.damage = 1);
@@ -155,6 +156,7 @@ public class Scenes
             Child(ship, spawn, new Vector3(spawn.Contains("Left") || spawn.EndsWith("1") ? -0.5f : spawn.Contains("Right") || spawn.EndsWith("2") ? 0.5f : 0, 0, 0.8f));
         }
         GameObject barrier = Child(ship, "BarrierDron");
+        Add<Rigidbody>(barrier);
         Box(barrier, 3, 1, 3);
         Add<BarrierDron>(barrier);
         barrier.SetActive(false);
@@ -206,6 +208,7 @@ public class Scenes
         GameObject line = Child(go, "Line");
         Add<LineRenderer>(line);
         GameObject end = Host.Prefab("BeamLaserEndOverdrive");
+        Add<Rigidbody>(go);
         Box(go, 1, 1, 30).center = new Vector3(0, 0, 15);
         Add<BeamOverdrive>(go, b => { b.damage = 2; b.beam = line; b.beamStart = Child(go, "Start"); b.beamEnd = end; });
         return go;

@@ -11,14 +11,14 @@ public class Rocket : MonoBehaviour
     public GameObject trail;
     public GameObject explosion;
 
-    Rigidbody rocketRigidbody;
+    protected Rigidbody rocketRigidbody;
 
     void Awake()
     {
         rocketRigidbody = GetComponent<Rigidbody>();
     }
 
-    void OnEnable()
+    protected virtual void OnEnable()
     {
         GameObject tr = Instantiate(trail, transform.position, trail.transform.rotation) as GameObject;
         tr.transform.SetParent(transform);
@@ -33,7 +33,7 @@ public class Rocket : MonoBehaviour
         Destroy(trailChild.gameObject);
     }
 
-    void FixedUpdate()
+    protected virtual void FixedUpdate()
     {
         // Weapons launches the rocket without a velocity, so it keeps its own speed.
         rocketRigidbody.velocity = transform.forward * speedRocket;
@@ -103,7 +103,7 @@ public class Rocket : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    void OnDisable()
+    protected virtual void OnDisable()
     {
         rocketRigidbody.velocity = Vector3.zero;
     }

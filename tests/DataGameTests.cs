@@ -7,27 +7,11 @@ using Xunit;
 
 public class DataGameTests : SceneTest
 {
-    static void AddMenuScene()
-    {
-        Host.AddScene("Scenes/Menu", () =>
-        {
-            var ships = new GameObject("SpaceShipData");
-            new GameObject("Model1").transform.SetParent(ships.transform);
-            new GameObject("Model2").transform.SetParent(ships.transform);
-            var worlds = new GameObject("WorldsData");
-            new GameObject("World1").transform.SetParent(worlds.transform);
-            new GameObject("World2").transform.SetParent(worlds.transform);
-            var data = new GameObject("DataGame").AddComponent<DataGame>();
-            data.SpaceShipData = ships;
-            data.WorldsData = worlds;
-        });
-    }
-
     [Fact]
     public void FirstLaunchWritesTheSaveAndTheNextLaunchLoadsIt()
     {
-        AddMenuScene();
-        SceneManager.LoadScene(0);
+        Scenes.Register();
+        SceneManager.LoadScene(Scenes.WorldScene);
         Host.Frame();
         Host.Frame();
 
@@ -44,7 +28,7 @@ public class DataGameTests : SceneTest
         Object.Destroy(DataGame.instance.gameObject);
         Host.Frame();
 
-        SceneManager.LoadScene(0);
+        SceneManager.LoadScene(Scenes.WorldScene);
         Host.Frame();
         Host.Frame();
         Assert.Equal(75, DataGame.instance.CoinsPlayer);

@@ -7,7 +7,7 @@ using Xunit;
 
 public class EnemyWavesTests : SceneTest
 {
-    /// <summary>Pooled shot prefabs of the level under test (damage 0: the firing script sets it).</summary>
+    /// <summary>Pooled shots (damage 0: the firing script sets it) and the speed Fill gives.</summary>
     class Kit
     {
         public GameObject Blaster, Rocket, Homing, Beam, Blast, Trail;
@@ -15,22 +15,16 @@ public class EnemyWavesTests : SceneTest
     }
 
     /// <summary>Level World1_1 with a ship that does not shoot back.</summary>
-    static Scenes Unarmed()
-    {
-        return LoadLevel("Model1", s => s.Model1.GetComponent<PlayerStats>().blasterLvl = 0);
-    }
+    static Scenes Unarmed() => LoadLevel("Model1", s => s.Model1.GetComponent<PlayerStats>().blasterLvl = 0);
 
-    /// <summary>The level with the ship on layer 10 and the shot prefabs pooled.</summary>
+    /// <summary>The level with the ship on layer 10, the one the beam looks for, and the shots pooled.</summary>
     static Kit Arm(float speed)
     {
         Scenes level = Unarmed();
         GameObject.FindGameObjectWithTag("Player").layer = 10;
-        var k = new Kit { Speed = speed, Trail = level.Trail, Blast = Host.Prefab("Blast") };
-        k.Blast.tag = "Blast";
-        k.Blaster = Scenes.Shot<EnemyBlaster>("Bolt");
+        var k = new Kit { Speed = speed, Trail = level.Trail, Blast = Host.Prefab("Blast"), Blaster = Scenes.Shot<EnemyBlaster>("Bolt"), Beam = Host.Prefab("Ray") };
         k.Rocket = Scenes.Shot<EnemyRocket>("Missile", r => { r.trail = k.Trail; r.explosion = k.Blast; });
         k.Homing = Scenes.Shot<EnemyHomingRocket>("Seeker", r => { r.trail = k.Trail; r.explosion = k.Blast; });
-        k.Beam = Host.Prefab("Ray");
         GameObject line = Scenes.Child(k.Beam, "Line");
         Scenes.Add<LineRenderer>(line);
         Scenes.Add<EnemyBeam>(k.Beam, b => { b.beam = line; b.beamStart = Scenes.Child(k.Beam, "Start"); b.beamEnd = Scenes.Child(k.Beam, "End"); b.EnemyLayer = 1 << 10; b.radiusCast = 0.3f; b.distanceLaser = 20; });
@@ -70,48 +64,46 @@ public class EnemyWavesTests : SceneTest
     }
 
     /// <summary>
-    /// An enemy with spawn points SpawnAttack (yaw 160), SpawnAttack1 (x -1, yaw 170) and
-    /// SpawnAttack2 (x +1, yaw 190), armed with "EnemyAttack.Pattern", "EnemyAttack2.Pattern" or a
-    /// shooter class.
+    /// An enemy with SpawnAttack (yaw 160), SpawnAttack1 (x -1, yaw 170) and SpawnAttack2 (x +1,
+    /// yaw 190), armed with "EnemyAttack.Pattern", "EnemyAttack2.Pattern" or a shooter class.
     /// </summary>
     static GameObject Shooter(string shooter, Kit k, Vector3 at, bool tagged)
     {
         GameObject enemy = Make("Shooter");
         enemy.tag = tagged ? "Enemy" : "Untagged";
         enemy.transform.position = at;
-        foreach (var (name, x, yaw) in new[] { ("SpawnAttack", 0, 160), ("SpawnAttack1", -1, 170), ("SpawnAttack2", 1, 190) })
+        foreach (var (name, x, yaw) in new[] { ("", 0, 160), ("1", -1, 170), ("2", 1, 190) })
         {
-            GameObject spawn = Make(name, enemy.transform);
+            GameObject spawn = Make("SpawnAttack" + name, enemy.transform);
             spawn.transform.localPosition = new Vector3(x, 0, -1);
             spawn.transform.localRotation = Quaternion.Euler(0, yaw, 0);
             spawn.SetActive(true);
         }
         string[] part = shooter.Split('.');
-        if (part[0] == "EnemyAttack" && part.Length == 2)
+        Component c = enemy.AddComponent(typeof(EnemyAttack).Assembly.GetType(part[0]));
+        FieldInfo primary = c.GetType().GetField("PrimaryAttack");
+        if (primary == null)
         {
-            var factory = new AttackFactory { Type = Enum.Parse<AttackFactory.AttackType>(part[1]) };
-            Fill(typeof(AttackFactory).GetField(part[1]).GetValue(factory), k);
-            enemy.AddComponent<EnemyAttack>().PrimaryAttack = factory;
-        }
-        else if (part[0] == "EnemyAttack2")
-        {
-            var factory = new AttackFactory2 { Type = Enum.Parse<AttackFactory2.AttackType>(part[1]) };
-            Fill(typeof(AttackFactory2).GetField(part[1]).GetValue(factory), k);
-            enemy.AddComponent<EnemyAttack2>().PrimaryAttack = factory;
+            Fill(c, k);
         }
         else
         {
-            Fill(enemy.AddComponent(typeof(EnemyAttack).Assembly.GetType(shooter)), k);
+            object factory = Activator.CreateInstance(primary.FieldType);
+            FieldInfo type = primary.FieldType.GetField("Type");
+            type.SetValue(factory, Enum.Parse(type.FieldType, part[1]));
+            Fill(primary.FieldType.GetField(part[1]).GetValue(factory), k);
+            primary.SetValue(c, factory);
         }
         enemy.AddComponent<AudioSource>();
         enemy.SetActive(true);
         return enemy;
     }
 
-    static GameObject[] Shots()
-    {
-        return GameObject.FindGameObjectsWithTag("EnemyAttack").Concat(GameObject.FindGameObjectsWithTag("EnemyRocket")).ToArray();
-    }
+    static GameObject[] Shots() => GameObject.FindGameObjectsWithTag("EnemyAttack").Concat(GameObject.FindGameObjectsWithTag("EnemyRocket")).ToArray();
+
+    static Transform[] Pool(string prefab) => GameObject.Find("/PoolManager/" + prefab + " pool").transform.Cast<Transform>().ToArray();
+
+    static PlayerLive Ship() => GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerLive>();
 
     static GameObject Fire(GameObject prefab, Vector3 at, Vector3 velocity)
     {
@@ -120,17 +112,16 @@ public class EnemyWavesTests : SceneTest
         return shot;
     }
 
-    /// <summary>Where a shot flies: its velocity, or its facing while it has none (beams, homing rockets before their first step).</summary>
+    /// <summary>A shot's velocity, or its facing while it has none (beams, homing rockets before their first step).</summary>
     static Vector3 Heading(GameObject shot)
     {
         Rigidbody body = shot.GetComponent<Rigidbody>();
         return body != null && body.velocity != Vector3.zero ? body.velocity : shot.transform.forward;
     }
 
-    static int Angle(float a, float b)
-    {
-        return ((int)Math.Round(Math.Atan2(a, b) * 180 / Math.PI) + 360) % 360;
-    }
+    static float Speed(GameObject shot) => shot.GetComponent<EnemyHomingRocket>()?.speedRocket ?? Heading(shot).magnitude;
+
+    static int Angle(float a, float b) => ((int)Math.Round(Math.Atan2(a, b) * 180 / Math.PI) + 360) % 360;
 
     static int Damage(GameObject shot)
     {
@@ -138,54 +129,46 @@ public class EnemyWavesTests : SceneTest
         return (int)m.GetType().GetField("damage").GetValue(m);
     }
 
-    static GameObject Alert(string name)
-    {
-        GameObject alert = Make(name);
-        new GameObject("Sign").transform.SetParent(alert.transform);
-        return alert;
-    }
-
-    static int Count(string pool)
-    {
-        return GameObject.Find("/PoolManager/" + pool + " pool").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf);
-    }
-
     [Fact]
     public void FormationsSpawnTheirPooledEnemiesOnTimeWhileAlertsBlink()
     {
         Scenes level = Unarmed();
         var swap = level.WaveBoss.GetComponent<DisableTerrain>();
-        GameObject[] alerts = { Alert("AlertLeft"), Alert("AlertRight") }, bossAlerts = { Alert("AlertBoss"), Alert("Spare") };
+        GameObject[] alerts = new GameObject[4];
+        for (int i = 0; i < alerts.Length; i++)
+        {
+            alerts[i] = Make("Alert" + i);
+            new GameObject("Sign").transform.SetParent(alerts[i].transform);
+        }
         var alerter = new GameObject("Alerts").AddComponent<AlertSpawn>();
 
         level.Wave1.Spawn(1);
         level.WaveBoss.Spawn(2.5f);
-        alerter.LaunchAlert(alerts, 0.5f);
-        alerter.LaunchAlertBoss(bossAlerts, 2);
+        alerter.LaunchAlert(alerts.Take(2).ToArray(), 0.5f);
+        alerter.LaunchAlertBoss(alerts.Skip(2).ToArray(), 2);
 
-        // Sampled every 0.3 s from 0.35 s, between the alert toggles: both alerts (- hidden, 1 sign
-        // shown, 0 sign off), boss alert, boss terrain boundary, active Enemy1 and Boss1.
+        // Every 0.3 s from 0.35 s, between the toggles: two alerts (- hidden, 1 sign on, 0 sign
+        // off), first boss alert, boss terrain boundary in place, active Enemy1 and Boss1.
         var trace = new List<string>();
         for (int i = 0; i < 9; i++)
         {
             Host.Run(i == 0 ? 0.35f : 0.3f);
-            trace.Add(string.Concat(alerts.Select(a => !a.activeSelf ? "-" : a.transform.GetChild(0).gameObject.activeSelf ? "1" : "0"))
-                + (bossAlerts[0].activeSelf ? "B" : "-") + (swap.boundaryTerrainBoss.activeSelf && !swap.boundaryTerrain.activeSelf ? "T" : "-")
-                + Count("Enemy1") + Count("Boss1"));
+            trace.Add(string.Concat(alerts.Take(2).Select(a => !a.activeSelf ? "-" : a.transform.GetChild(0).gameObject.activeSelf ? "1" : "0"))
+                + (alerts[2].activeSelf ? "B" : "-") + (swap.boundaryTerrainBoss.activeSelf && !swap.boundaryTerrain.activeSelf ? "T" : "-")
+                + Pool("Enemy1").Count(t => t.gameObject.activeSelf) + Pool("Boss1").Count(t => t.gameObject.activeSelf));
         }
         Assert.Equal("----00 11-T00 00-T00 11-T30 00-T30 11-T30 00BT30 --BT30 --BT31", string.Join(" ", trace));
-        Assert.False(bossAlerts[1].activeSelf);
+        Assert.False(alerts[3].activeSelf);
 
-        Transform[] enemies = GameObject.Find("/PoolManager/Enemy1 pool").transform.Cast<Transform>().ToArray();
-        Assert.Equal(new[] { new Vector3(-3, 0, 12), new Vector3(0, 0, 12), new Vector3(3, 0, 12) }, enemies.Select(t => t.position));
-        Assert.All(enemies, t => Assert.Equal(180, Angle(t.forward.x, t.forward.z)));
-        Assert.Equal(new Vector3(0, 0, 14), GameObject.Find("/PoolManager/Boss1 pool/Boss1(Clone)").transform.position);
+        Assert.Equal(new[] { new Vector3(-3, 0, 12), new Vector3(0, 0, 12), new Vector3(3, 0, 12) }, Pool("Enemy1").Select(t => t.position));
+        Assert.All(Pool("Enemy1"), t => Assert.Equal(180, Angle(t.forward.x, t.forward.z)));
+        Assert.Equal(new Vector3(0, 0, 14), Pool("Boss1")[0].position);
     }
 
     /// <summary>
-    /// Each shot fired is noted as "time:spawn@yaw": seconds after the first shot, the spawn point
-    /// it left (SpawnAttack "", SpawnAttack1 "1", SpawnAttack2 "2") and the world yaw it flies at
-    /// (P: straight at the player). Every volley repeats 2 s later.
+    /// Shots noted "time:spawn@yaw" (time after the first shot; SpawnAttack "", SpawnAttack1 "1",
+    /// SpawnAttack2 "2"; P: aimed at the ship), each volley again 2 s later. Factory shooters get a
+    /// silent untagged twin and play their AudioSource with each volley.
     /// </summary>
     [Theory]
     [InlineData("EnemyAttack.BlasterOneDown", "0:@180")]
@@ -215,7 +198,7 @@ public class EnemyWavesTests : SceneTest
         GameObject enemy = Shooter(shooter, k, new Vector3(2, 0, 10), true);
         if (factory)
         {
-            Shooter(shooter, k, new Vector3(-4, 0, 10), false); // untagged: must never fire
+            Shooter(shooter, k, new Vector3(-4, 0, 10), false);
         }
         Vector3 aim = GameObject.FindGameObjectWithTag("Player").transform.position - enemy.transform.Find("SpawnAttack").position;
 
@@ -228,14 +211,14 @@ public class EnemyWavesTests : SceneTest
             {
                 Host.Frame();
                 GameObject[] now = Shots();
-                foreach (GameObject shot in now.Where(s => !seen.Contains(s)))
+                foreach (GameObject shot in now.Except(seen))
                 {
                     first = first < 0 ? Time.time : first;
                     Transform spawn = enemy.transform.Cast<Transform>().FirstOrDefault(c => (c.position - shot.transform.position).magnitude < 0.01f);
                     Vector3 h = Heading(shot);
                     fired.Add(Math.Round((Time.time - first) * 20) / 20 + ":" + (spawn == null ? "?" : spawn.name.Substring(11)) + "@" + Angle(h.x, h.z));
                     Assert.Equal(2, Damage(shot));
-                    Assert.True(shot.GetComponent<Rigidbody>()?.velocity is not Vector3 v || v == Vector3.zero || Math.Abs(v.magnitude - 2) < 0.001f);
+                    Assert.Equal(shot.GetComponent<EnemyBeam>() ? 1 : 2, Speed(shot), 3);
                 }
                 seen = new HashSet<GameObject>(now);
             }
@@ -257,9 +240,9 @@ public class EnemyWavesTests : SceneTest
     }
 
     /// <summary>
-    /// A shot fired straight at the ship (a homing rocket from 2 units aside, so it has to steer)
-    /// after its grace period. Bursting shots leave secondaries noted "dx@angle": x offset from the
-    /// burst point and direction in the x-y plane; then they burst the same way on the Plane.
+    /// A shot fired at the ship past its grace period (a homing one from aside, so it must steer);
+    /// secondaries noted "dx@angle" (x offset from the burst, direction in the x-y plane). Shots
+    /// that react to the Plane are then fired at one.
     /// </summary>
     [Theory]
     [InlineData("EnemyBlaster", 2, "", 0)]
@@ -276,7 +259,7 @@ public class EnemyWavesTests : SceneTest
     public void AShotHurtsTheShipItReachesAndBurstingShotsBurstThereAndOnThePlane(string type, int damage, string burst, int burstDamage)
     {
         Kit k = Arm(6);
-        PlayerLive player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerLive>();
+        PlayerLive player = Ship();
         GameObject prefab = Host.Prefab(type);
         prefab.tag = "EnemyAttack";
         Scenes.Add<Rigidbody>(prefab);
@@ -289,7 +272,7 @@ public class EnemyWavesTests : SceneTest
         Host.Run(2.05f);
 
         int blasts = 0;
-        void Hit(Vector3 from, int live, bool explodes)
+        void Hit(Vector3 from, bool explodes)
         {
             GameObject shot = Fire(prefab, from, new Vector3(0, 0, -6));
             for (int i = 0; i < 90 && shot.activeSelf; i++)
@@ -297,45 +280,30 @@ public class EnemyWavesTests : SceneTest
                 Host.Frame();
             }
             Assert.False(shot.activeSelf);
-            Assert.Equal(live, player.live);
+            Assert.Equal(5 - damage, player.live);
             Assert.Equal(blasts += explodes ? 1 : 0, GameObject.FindGameObjectsWithTag("Blast").Length);
             Vector3 at = shot.transform.position;
             GameObject[] made = Shots().Where(s => (s.transform.position - at).magnitude < 1.5f).ToArray();
-            Assert.Equal(burst, string.Join(" ", made.Select(s => (s.transform.position.x - at.x, Angle(Heading(s).y, Heading(s).x)))
-                .OrderBy(p => p.Item2).ThenBy(p => p.Item1).Select(p => Math.Round(p.Item1, 1) + 0.0 + "@" + p.Item2)));
+            Assert.Equal(burst, string.Join(" ", made.Select(s => (dx: s.transform.position.x - at.x, angle: Angle(Heading(s).y, Heading(s).x)))
+                .OrderBy(p => p.angle).ThenBy(p => p.dx).Select(p => Math.Round(p.dx, 1) + 0.0 + "@" + p.angle)));
             Assert.All(made, s => Assert.Equal(at.z + 0.7f, s.transform.position.z, 3));
             Assert.All(made, s => Assert.Equal(burstDamage, Damage(s)));
-            Assert.All(made, s => Assert.Equal(type == "ExplodeXRocket" ? 5 : 6, s.GetComponent<EnemyHomingRocket>()?.speedRocket ?? Heading(s).magnitude, 3));
+            Assert.All(made, s => Assert.Equal(type == "ExplodeXRocket" ? 5 : 6, Speed(s), 3));
         }
 
-        Hit(new Vector3(type == "EnemyHomingRocket" ? 2 : 0, 0, 1), 5 - damage, type != "EnemyBlaster" && type != "EnemyBlasterBoss");
-        if (type == "EnemyRocket" || type == "EnemyHomingRocket")
+        Hit(new Vector3(type == "EnemyHomingRocket" ? 2 : 0, 0, 1), type != "EnemyBlaster" && type != "EnemyBlasterBoss");
+        if (type is "EnemyRocket" or "EnemyHomingRocket")
         {
             GameObject trail = GameObject.Find("/Enemy_rocket_smoke_trail(Clone)");
             Assert.NotNull(trail);
             Host.Run(1.05f);
             Assert.False(trail);
         }
-        if (type.StartsWith("Enemy") && type != "EnemyBlasterBoss")
+        else if (type != "EnemyBlaster")
         {
-            return;
+            Host.Run(1);
+            Hit(new Vector3(5, 0, 3), true);
         }
-        Host.Run(1);
-        Hit(new Vector3(5, 0, 3), 5 - damage, true);
-    }
-
-    [Fact]
-    public void AHomingRocketToldToStopSteeringFromAfarKeepsItsHeading()
-    {
-        Kit k = Arm(6);
-        Host.Run(2.05f);
-        GameObject rocket = Fire(k.Homing, new Vector3(2, 0, 4), new Vector3(0, 0, -6));
-        rocket.GetComponent<EnemyHomingRocket>().speedRocket = 6;
-        rocket.GetComponent<EnemyHomingRocket>().distanceStopRotate = 30;
-        Host.Run(1);
-        Assert.Equal(2f, rocket.transform.position.x);
-        Assert.Equal(-2f, rocket.transform.position.z, 3);
-        Assert.Equal(5, GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerLive>().live);
     }
 
     [Fact]
@@ -348,8 +316,9 @@ public class EnemyWavesTests : SceneTest
         attack.delayAttack = 1.5f;
         attack.timeRepeatingAttack = 10;
         attack.timeDisableBeam = 2.4f;
-        PlayerLive player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerLive>();
+        PlayerLive player = Ship();
 
+        // On at 1.5 s; hurts from 2.5 s, once the ship's 2 s grace is over.
         Host.Run(2.45f);
         GameObject beam = enemy.transform.Find("SpawnAttack/Ray(Clone)").gameObject;
         Assert.True(beam.activeSelf);
@@ -375,36 +344,36 @@ public class EnemyWavesTests : SceneTest
     {
         Kit k = Arm(10);
         Host.Run(2.05f);
-        GameObject Body(string name, int layer, float x)
+        var bodies = new GameObject[2];
+        for (int i = 0; i < 2; i++)
         {
-            GameObject go = Make(name);
-            go.tag = "Enemy";
-            go.layer = layer;
-            go.transform.position = new Vector3(x, 0, 21);
-            Scenes.Add<Rigidbody>(go).velocity = new Vector3(0, 0, -20);
-            Scenes.Box(go, 1, 1, 1);
-            go.SetActive(true);
-            return go;
+            bodies[i] = Make("Enemy" + i);
+            bodies[i].tag = "Enemy";
+            bodies[i].layer = 14 * i;
+            bodies[i].transform.position = new Vector3(6 * i - 3, 0, 21);
+            Scenes.Add<Rigidbody>(bodies[i]).velocity = new Vector3(0, 0, -20);
+            Scenes.Box(bodies[i], 1, 1, 1);
+            bodies[i].SetActive(true);
         }
-        GameObject drone = Body("Drone", 0, -3), boss = Body("Boss", 14, 3);
         GameObject rocket = Fire(k.Rocket, new Vector3(0, 0, 17), new Vector3(0, 0, 10));
-        GameObject bolt = Fire(k.Blaster, new Vector3(5, 0, 17), new Vector3(0, 0, 10));
+        // A homing rocket told to stop steering from further than the ship keeps its heading.
+        GameObject seeker = Fire(k.Homing, new Vector3(5, 0, 17), new Vector3(0, 0, 10));
+        seeker.GetComponent<EnemyHomingRocket>().speedRocket = 10;
+        seeker.GetComponent<EnemyHomingRocket>().distanceStopRotate = 30;
         GameObject ship = GameObject.FindGameObjectWithTag("Player");
         ship.transform.position = new Vector3(0, 0, -8);
 
         Host.Run(0.5f);
-        Assert.Equal(8, drone.layer);
-        Assert.Equal(14, boss.layer);
-        Assert.False(rocket.activeSelf);
-        Assert.False(bolt.activeSelf);
+        Assert.Equal(new[] { 8, 14 }, bodies.Select(b => b.layer));
+        Assert.All(new[] { rocket, seeker }, r => Assert.False(r.activeSelf || r.transform.Find("Enemy_rocket_smoke_trail(Clone)")));
+        Assert.Equal(5, seeker.transform.position.x);
         GameObject trail = GameObject.Find("/Enemy_rocket_smoke_trail(Clone)");
         Assert.NotNull(trail);
         Assert.True(ship.activeSelf);
 
         Host.Run(1.2f);
-        Assert.False(drone.activeSelf);
-        Assert.True(boss.activeSelf);
-        Assert.Equal(14, boss.layer);
+        Assert.Equal(new[] { false, true }, bodies.Select(b => b.activeSelf));
+        Assert.Equal(14, bodies[1].layer);
         Assert.False(trail);
         Assert.Same(rocket, PoolManager.instance.ReuseObject(k.Rocket, Vector3.zero, Quaternion.identity).gameObject);
     }

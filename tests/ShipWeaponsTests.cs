@@ -34,10 +34,14 @@ public class ShipWeaponsTests : SceneTest
         return enemy;
     }
 
+    static GameObject[] Pool(string prefab)
+    {
+        return GameObject.Find("/PoolManager/" + prefab + " pool").transform.Cast<Transform>().Select(t => t.gameObject).ToArray();
+    }
+
     static GameObject[] Active(string prefab)
     {
-        return GameObject.Find("/PoolManager/" + prefab + " pool").transform.Cast<Transform>()
-            .Select(t => t.gameObject).Where(g => g.activeSelf).ToArray();
+        return Pool(prefab).Where(g => g.activeSelf).ToArray();
     }
 
     /// <summary>An enemy shot from the level's pool, fired toward the ship as an enemy's attack does.</summary>
@@ -106,20 +110,20 @@ public class ShipWeaponsTests : SceneTest
     }
 
     [Fact]
-    public void BlasterOverdriveIsShownOnTheHudAndFallsBackToLevel8After10Seconds()
+    public void OverdrivesAreShownOnTheHudAndTheBlasterFallsBackToLevel8After10Seconds()
     {
-        Scenes s = Level(blaster: 9, prepare: x => x.Model1.GetComponent<Weapons>().blasterOverdrive = Scenes.Shot<Blaster>("BlasterOverdrive"));
+        Scenes s = Level(blaster: 9, rocket: 5, prepare: x => x.Model1.GetComponent<Weapons>().blasterOverdrive = Scenes.Shot<Blaster>("BlasterOverdrive"));
         // An enemy ahead soaks up the shots, so fewer are in flight.
         Target(s, new Vector3(0, 0, 8), 8).live = 1 << 20;
         Assert.Equal(9, Active("BlasterOverdrive").Length);
         Assert.Empty(Active("Blaster"));
-        Assert.Equal("Blaster Overdrive 10", Hud.overdriveText.text);
+        Assert.Equal("Blaster Overdrive 10\nRocket Overdrive 14", Hud.overdriveText.text);
         Host.Run(5);
-        Assert.Equal("Blaster Overdrive 5", Hud.overdriveText.text);
+        Assert.Equal("Blaster Overdrive 5\nRocket Overdrive 9", Hud.overdriveText.text);
 
         Host.Run(6.5f);
         Assert.Equal(8, Ship.GetComponent<Weapons>().blasterLvl);
-        Assert.Equal("", Hud.overdriveText.text);
+        Assert.Equal("Rocket Overdrive 2", Hud.overdriveText.text);
         Assert.Empty(Active("BlasterOverdrive"));
         Assert.NotEmpty(Active("Blaster"));
     }
@@ -145,12 +149,17 @@ public class ShipWeaponsTests : SceneTest
     public void BeamDamagesTheFirstLayer8EnemyInItsSphereCastEveryHalfSecond()
     {
         Scenes s = Level(beam: 1);
+        GameObject beam = GameObject.Find("SpawnBeam/Model1Beam(Clone)");
+        LineRenderer line = beam.transform.Find("Line").GetComponent<LineRenderer>();
+        Host.Frame();
+        // Nothing hit: the line is drawn 60 ahead, the sparkles 30 (the cast's reach).
+        Assert.Equal((57.8f, 30f, false), (line.GetPosition(1).z, beam.GetComponentInChildren<ParticleSystem>().shape.length, beam.transform.Find("End").gameObject.activeSelf));
+
         EnemyLive near = Target(s, new Vector3(0, 0, 8));
         EnemyLive far = Target(s, new Vector3(0, 0, 12));
-        GameObject beam = GameObject.Find("SpawnBeam/Model1Beam(Clone)");
         Host.Run(0.1f);
         Assert.Equal((8, 98, 100), (near.gameObject.layer, near.live, far.live));
-        Assert.Equal(7.25f, beam.transform.Find("Line").GetComponent<LineRenderer>().GetPosition(1).z);
+        Assert.Equal(7.25f, line.GetPosition(1).z);
         Assert.Equal(7.25f, beam.GetComponentInChildren<ParticleSystem>().shape.length);
         Host.Run(0.35f);
         Assert.Equal(98, near.live);
@@ -168,9 +177,7 @@ public class ShipWeaponsTests : SceneTest
     [Fact]
     public void BeamOverdriveDamagesEachLayer8EnemyInsideItEveryHalfSecond()
     {
-        // The example's overdrive beam has no Rigidbody, so its trigger would count as the ship's
-        // own body and each enemy in it would hurt the ship through PlayerLive; it gets its own.
-        Scenes s = Level(beam: 5, prepare: x => Scenes.Add<Rigidbody>(x.Model1.GetComponent<Weapons>().beamlvlOverdrive));
+        Scenes s = Level(beam: 5);
         EnemyLive a = Target(s, new Vector3(0, 0, 4));
         EnemyLive b = Target(s, new Vector3(0, 0, 10));
         // Past the Boundary the enemy keeps layer 0, so the beam leaves it alone.
@@ -207,7 +214,8 @@ public class ShipWeaponsTests : SceneTest
         RunUntil(() => !rocket.activeSelf, 1.5f);
         Assert.False(rocket.activeSelf);
         Assert.True(rocket.transform.position.z > 5);
-        Assert.NotEmpty(Active("Model1DronRocket").Concat(Active("Explosion")));
+        // The drone rocket that hit it is spent where they met.
+        Assert.Contains(Pool("Model1DronRocket"), r => !r.activeSelf && r.transform.position.z > 5);
         Assert.Equal(5, Ship.GetComponent<PlayerLive>().live);
         Assert.False(Ship.transform.Find("BarrierDron").gameObject.activeSelf);
     }
@@ -215,7 +223,7 @@ public class ShipWeaponsTests : SceneTest
     [Fact]
     public void DronOverdriveBarrierClearsEnemyShotsAndRocketsForSevenSeconds()
     {
-        Scenes s = Level(dron: 5, prepare: x => x.EnemyBlasterShot.tag = "EnemyAttack");
+        Scenes s = Level(dron: 5);
         GameObject barrier = Ship.transform.Find("BarrierDron").gameObject;
         Assert.True(barrier.activeSelf);
         Assert.Equal("Dron Overdrive 7", Hud.overdriveText.text);
