@@ -98,7 +98,7 @@ public class EffectsTests : SceneTest
         float spin = body.angularVelocity.x;
         Host.Keys.Add(KeyCode.DownArrow);
         Host.Run(0.2f);
-        Assert.True(body.angularVelocity.x < spin);
+        Assert.True(body.angularVelocity.x < spin - 5f);
 
         Host.Keys.Remove(KeyCode.UpArrow);
         Host.Run(3f);
