@@ -114,7 +114,7 @@ public class FinalBossTests : SceneTest
     {
         GameObject shot = At(tag, from.position);
         Near((target - from.position).normalized * speed, Vel(shot));
-        Assert.True(!faces || Quaternion.Angle(Quaternion.LookRotation(Vel(shot)), shot.transform.rotation) < 0.01f);
+        Assert.True(!faces || Vector3.Distance(shot.transform.forward, Vel(shot).normalized) < 1e-3f);
         return shot;
     }
 

@@ -62,7 +62,7 @@ public class TerrainTests : SceneTest
 
     static Transform At(float x, float z)
     {
-        return ActiveModules().Single(t => t.position.x == x && Mathf.Abs(t.position.z - z) < 0.001f);
+        return ActiveModules().Single(t => t.position.x == x && System.Math.Abs(t.position.z - z) < 0.001f);
     }
 
     static void Boundary<T>() where T : MonoBehaviour

@@ -1,6 +1,5 @@
 // Stand-in for the IAP inventory plug-in: one currency balance of the player.
 using Digicrafts.IAP.Pro;
-using UnityEngine;
 
 namespace Digicrafts.IAP.Pro.Core
 {
@@ -11,15 +10,16 @@ namespace Digicrafts.IAP.Pro.Core
     public class IAPCurrency
     {
         private readonly IAPInventoryManager owner;
-        private readonly string id;
         private int balance;
 
         internal IAPCurrency(IAPInventoryManager owner, string id, int balance)
         {
             this.owner = owner;
-            this.id = id;
+            Id = id;
             this.balance = balance;
         }
+
+        internal string Id { get; private set; }
 
         /// <summary>The current balance.</summary>
         public int Balance
@@ -29,14 +29,13 @@ namespace Digicrafts.IAP.Pro.Core
 
         /// <summary>
         /// Takes <paramref name="amount"/> from the balance and saves, when the balance covers it;
-        /// otherwise (or for a negative amount) returns false and changes nothing. The stand-in
-        /// has no listeners, so <paramref name="notify"/> changes nothing.
+        /// otherwise returns false and changes nothing. The stand-in has no listeners, so
+        /// <paramref name="notify"/> changes nothing.
         /// </summary>
         public bool Consume(int amount, bool notify)
         {
-            if (amount < 0 || amount > balance)
+            if (amount > balance)
             {
-                Debug.Log("Currency " + id + ": cannot consume " + amount + " of " + balance + ".");
                 return false;
             }
             balance -= amount;

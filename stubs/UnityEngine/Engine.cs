@@ -77,11 +77,6 @@ namespace UnityEngine
             Engine.CancelInvokes(this, methodName);
         }
 
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.invokes.Any(i => !i.cancelled && i.target == this && i.method == methodName);
-        }
-
         /// <summary>Runs the routine at once up to its first yield; refused on an inactive object.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -106,19 +101,6 @@ namespace UnityEngine
             {
                 c.done = true;
             }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.done = true;
-            }
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopRoutines(this);
         }
 
         public static void print(object message)
