@@ -239,6 +239,10 @@ namespace UnityEngine
             shaders.Clear();
             Keys.Clear();
             Quitting = false;
+            if (dataPath != null && dataPath.StartsWith(Path.Combine(Path.GetTempPath(), "game-data-")) && Directory.Exists(dataPath))
+            {
+                Directory.Delete(dataPath, true);
+            }
             dataPath = null;
             PlayerPrefs.DeleteAll();
             SceneManagement.SceneManager.Reset();
