@@ -19,7 +19,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; internal set; }
     }
 
     public class YieldInstruction { }
@@ -376,7 +375,7 @@ namespace UnityEngine
             c.resumeAt = current is WaitForSeconds wait ? Time.timeValue + wait.seconds : Time.timeValue;
         }
 
-        static void RunCoroutines(int frame)
+        static void RunCoroutines()
         {
             foreach (Coroutine c in coroutines.ToArray())
             {
@@ -491,7 +490,6 @@ namespace UnityEngine
 
         internal static void Frame(float dt)
         {
-            Time.frameCount++;
             Time.unscaledDeltaTime = dt;
             Time.frameDelta = dt * Time.timeScale;
             Time.timeValue += Time.frameDelta;
@@ -504,7 +502,7 @@ namespace UnityEngine
             RunStarts();
             Broadcast("Update");
             RunInvokes();
-            RunCoroutines(Time.frameCount);
+            RunCoroutines();
             Broadcast("OnGUI");
             RunDestroys();
             SceneManagement.SceneManager.LoadPending();
@@ -526,7 +524,6 @@ namespace UnityEngine
             Time.timeValue = 0;
             Time.fixedTimeValue = 0;
             Time.frameDelta = 0;
-            Time.frameCount = 0;
             Time.timeScale = 1;
             PhysicsWorld.Reset();
         }

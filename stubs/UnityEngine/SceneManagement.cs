@@ -66,7 +66,6 @@ namespace UnityEngine.SceneManagement
             }
             var path = Host.scenes[index].Key;
             active = new Scene { name = NameOf(path), path = path, buildIndex = index };
-            int before = Engine.sceneObjects.Count;
             var existing = new HashSet<GameObject>(Engine.sceneObjects);
             Engine.loading = true;
             try
