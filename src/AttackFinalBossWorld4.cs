@@ -126,9 +126,8 @@ public class AttackFinalBossWorld4 : MonoBehaviour {
         shotblaster1.gameObject.GetComponent<Rigidbody>().velocity = shotblaster1.gameObject.transform.forward * 15f;
 
         PoolManager.ObjectInstance shotblaster2 = PoolManager.instance.ReuseObject(rocket, spawnAttack_Rocket2.position, spawnAttack_Rocket2.rotation);
-        // Both rockets take the forward vector of the first one, so the second flies along the
-        // first muzzle's direction, not its own.
-        shotblaster2.gameObject.GetComponent<Rigidbody>().velocity = shotblaster1.gameObject.transform.forward * 15f;
+        // Each rocket flies along its own muzzle's forward.
+        shotblaster2.gameObject.GetComponent<Rigidbody>().velocity = shotblaster2.gameObject.transform.forward * 15f;
 
     }
 

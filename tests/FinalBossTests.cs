@@ -321,8 +321,10 @@ public class FinalBossTests : SceneTest
         w.Rocket();
         Aimed("Down4", rockets[0], new Vector3(2, 5.5f, 0), 1);
         Aimed("Top4", rockets[1], new Vector3(-2, -5.5f, 0), 1);
+        rockets[0].rotation = Quaternion.Euler(0, 160, 0);
+        rockets[1].rotation = Quaternion.Euler(0, 200, 0);
         w.RocketUp();
-        Assert.All(rockets, r => Near(new Vector3(0, 0, -15), Vel(At("EnemyRocket", r.position))));
+        Assert.All(rockets, r => Near(r.forward * 15, Vel(At("EnemyRocket", r.position))));
         Host.Run(0.5f);
         Rain(w, 2);
         Assert.Equal((1, 5), (Sound("SoundBlasterEnemy").playCount, Sound("SoundRocket").playCount));
