@@ -245,6 +245,25 @@ public class PickupLifeTests : SceneTest
         Assert.Equal(100f, DataGame.instance.CoinsPlayer);
     }
 
+    [Fact]
+    public void ABossKilledByAVolleyLandingInOneStepDiesScoresAndSavesItsCoinsOnce()
+    {
+        Scenes s = LoadLevel("Model1", x => { x.Model1.GetComponent<PlayerStats>().blasterLvl = 6; x.Boss.GetComponent<EnemyLive>().live = 1; });
+        Host.Run(2.1f);
+        DataGame.instance.CoinsPlayer = 250;
+        s.WaveBoss.Spawn(0);
+        GameObject finish = GameObject.Find("Canvas").transform.Find("Finish").gameObject;
+        RunUntil(() => finish.activeSelf);
+        Host.Run(0.5f);
+
+        Assert.Equal("1000", Hud.scoreText.text);
+        Assert.Equal("100", Hud.coinsText.text);
+        Assert.Equal(new[] { "+100", "+1000" }, Texts().OrderBy(t => t.Length));
+        DataGame.instance.CoinsPlayer = 0;
+        DataGame.instance.LoadGame();
+        Assert.Equal(350f, DataGame.instance.CoinsPlayer);
+    }
+
     static Transform[] Pool(string prefab)
     {
         return GameObject.Find("/PoolManager/" + prefab + " pool").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).ToArray();

@@ -175,10 +175,7 @@ namespace UnityEngine
 
         internal static IEnumerable<Collider> LiveColliders()
         {
-            return Engine.sceneObjects.Where(go => go.activeInHierarchy)
-                .SelectMany(go => go.components.OfType<Collider>())
-                .Where(c => c.enabled && !c.destroyed)
-                .ToArray();
+            return Engine.sceneObjects.SelectMany(go => go.components.OfType<Collider>()).Where(Live).ToArray();
         }
 
         internal static void Reset()
@@ -189,7 +186,8 @@ namespace UnityEngine
         /// <summary>
         /// Moves the bodies, then sends OnTriggerEnter, OnTriggerStay and OnTriggerExit for pairs of
         /// overlapping boxes where one side has a Rigidbody, to every script on both objects (and on
-        /// the body's object). A collider switched off or deactivated leaves with no exit message.
+        /// the body's object). A collider switched off or deactivated, even by an earlier message of
+        /// the same step, gets no more messages and leaves with no exit message.
         /// </summary>
         internal static void Step(float dt)
         {
@@ -228,15 +226,25 @@ namespace UnityEngine
             touching = now;
             foreach (var pair in now.OrderBy(p => p.Item1.GetInstanceID()).ThenBy(p => p.Item2.GetInstanceID()))
             {
+                if (!Live(pair.Item1) || !Live(pair.Item2))
+                {
+                    continue;
+                }
                 string message = previous.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter";
                 Notify(pair.Item1, pair.Item2, message);
                 Notify(pair.Item2, pair.Item1, message);
             }
-            foreach (var pair in exits)
+            foreach (var pair in exits.Where(p => Live(p.Item1) && Live(p.Item2)))
             {
                 Notify(pair.Item1, pair.Item2, "OnTriggerExit");
                 Notify(pair.Item2, pair.Item1, "OnTriggerExit");
             }
+        }
+
+        /// <summary>Whether a collider can still take messages: enabled, not destroyed, on an active object.</summary>
+        static bool Live(Collider c)
+        {
+            return c.enabled && !c.destroyed && c.gameObject.activeInHierarchy;
         }
 
         static (Collider, Collider) Key(Collider a, Collider b)
