@@ -7,6 +7,7 @@ public class InstanceIapManager : MonoBehaviour {
 	void Awake ()
 	{
 		GameObject iapmanager = Instantiate (iapManagerPro) as GameObject;
+		iapmanager.name = iapManagerPro.name;
 
 		Destroy (this.gameObject);
 	}

@@ -33,37 +33,47 @@ public class CloudShopTests : SceneTest
 
     static int Coins() { return IAPInventoryManager.GetCurrency("coin").Balance; }
 
-    /// <summary>The menu scene: progress, the IAP inventory, the Google buttons and the cloud panels.</summary>
-    void BuildMenu()
+    /// <summary>
+    /// Registers the menu scene (progress, the IAP inventory's starter, the Google buttons and the
+    /// cloud panels) and loads it; a second call loads it again.
+    /// </summary>
+    void OpenMenu()
     {
-        var ships = Make("SpaceShipData");
-        Make("Model1", ships.transform);
-        var worlds = Make("WorldsData");
-        Make("World1", worlds.transform);
-        var data = Make("DataGame").AddComponent<DataGame>();
+        if (SceneManager.sceneCountInBuildSettings == 0)
+        {
+            GameObject iapPrefab = Host.Prefab("IAPManagerPro");
+            iapPrefab.AddComponent<IAPInventoryManager>();
+            Host.AddScene("Scenes/Menu", () => BuildMenu(iapPrefab));
+        }
+        SceneManager.LoadScene(0);
+        Host.Frame();
+        Host.Frame();
+    }
+
+    void BuildMenu(GameObject iapPrefab)
+    {
+        var ships = new GameObject("SpaceShipData");
+        new GameObject("Model1").transform.SetParent(ships.transform, false);
+        var worlds = new GameObject("WorldsData");
+        new GameObject("World1").transform.SetParent(worlds.transform, false);
+        var data = new GameObject("DataGame").AddComponent<DataGame>();
         data.SpaceShipData = ships;
         data.WorldsData = worlds;
-        var iap = Make("IAPManagerPro");
-        iap.AddComponent<IAPInventoryManager>();
-        gpg = Make("GPGManager").AddComponent<GPGManager>();
-        gpg.textButtonConect = Make("LoginText").AddComponent<Text>();
+        new GameObject("InstanceIapManager").AddComponent<InstanceIapManager>().iapManagerPro = iapPrefab;
+        gpg = new GameObject("GPGManager").AddComponent<GPGManager>();
+        gpg.textButtonConect = new GameObject("LoginText").AddComponent<Text>();
         gpg.textButtonConect.text = "SIGN IN WITH GOOGLE";
         gpg.ButtonsAndroid = new[] { Make("SaveButton"), Make("LoadButton") };
-        cloud = Make("CloudSave").AddComponent<GPG_CloudSaveSystem>();
+        cloud = new GameObject("CloudSave").AddComponent<GPG_CloudSaveSystem>();
         cloud.saveComplete = Make("SaveComplete");
         cloud.loadComplete = Make("LoadComplete");
         cloud.loadNotFound = Make("LoadNotFound");
-        foreach (var go in new[] { ships, worlds, data.gameObject, iap, gpg.gameObject, cloud.gameObject })
-        {
-            go.SetActive(true);
-        }
-        Host.Frame();
     }
 
     [Fact]
     public void SignsInSavesBothFilesToTheCloudAndLoadsThemBack()
     {
-        BuildMenu();
+        OpenMenu();
         Assert.All(gpg.ButtonsAndroid, b => Assert.True(b.activeSelf));
         Assert.Same(PlayGamesPlatform.Instance, Social.Active);
 
@@ -92,12 +102,10 @@ public class CloudShopTests : SceneTest
         Assert.True(cloud.loadComplete.activeSelf);
         Host.Frame();
         Assert.True(DataGame.instance == null);
-        Assert.Null(GameObject.Find("IAPManagerPro"));
+        Assert.Null(Object.FindObjectOfType<IAPInventoryManager>());
 
-        // The next scene's DataGame and inventory read the files brought back from the cloud.
-        new GameObject("DataGame").AddComponent<DataGame>();
-        new GameObject("IAPManagerPro").AddComponent<IAPInventoryManager>();
-        Host.Frame();
+        // The scene's next load makes a DataGame and an inventory that read the files brought back.
+        OpenMenu();
         Assert.Equal(40, DataGame.instance.CoinsPlayer);
         Assert.True(DataGame.instance.PlayerShips["Model1"]);
         Assert.Equal(120, Coins());
@@ -120,7 +128,7 @@ public class CloudShopTests : SceneTest
     [Fact]
     public void ACloudLoadWithNothingSavedOrAForeignTypeLeavesTheLocalFiles()
     {
-        BuildMenu();
+        OpenMenu();
         IAPInventoryManager.GetCurrency("coin").SetBalanceForTests(120);
         byte[] save = File.ReadAllBytes(Local("gamesave.save"));
         byte[] iap = File.ReadAllBytes(Local("data.dat"));
@@ -146,16 +154,22 @@ public class CloudShopTests : SceneTest
     }
 
     [Fact]
+    public void ANewPlayerSavesBothFilesToTheCloud()
+    {
+        OpenMenu();
+        gpg.Login();
+        gpg.ButtonSave();
+        Assert.True(cloud.saveComplete.activeSelf);
+        Assert.NotEmpty(File.ReadAllBytes(Cloud("gamesave_starwings")));
+        Assert.NotEmpty(File.ReadAllBytes(Cloud("gamesave_starwings1")));
+    }
+
+    [Fact]
     public void InstanceIapManagerCreatesTheInventoryAndTheShopSpendsCoins()
     {
-        var prefab = Host.Prefab("IAPManagerPro");
-        prefab.AddComponent<IAPInventoryManager>();
-        var starter = Make("InstanceIapManager");
-        starter.AddComponent<InstanceIapManager>().iapManagerPro = prefab;
-        starter.SetActive(true);
-        Host.Frame();
+        OpenMenu();
         Assert.Null(Object.FindObjectOfType<InstanceIapManager>());
-        Assert.NotNull(Object.FindObjectOfType<IAPInventoryManager>());
+        Assert.NotNull(GameObject.Find("IAPManagerPro").GetComponent<IAPInventoryManager>());
 
         IAPInventoryManager.GetCurrency("coin").SetBalanceForTests(100);
         var shop = new GameObject("Shop").AddComponent<CoinsShop>();

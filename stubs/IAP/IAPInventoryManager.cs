@@ -11,8 +11,8 @@ namespace Digicrafts.IAP.Pro
     /// <summary>
     /// Keeps the currency balances in <c>gamesave/data.dat</c> under the persistent data path:
     /// one BinaryFormatter-serialized string such as <c>coin=120;gem=0</c>. The file is read when
-    /// the manager wakes and written whenever a balance changes. Nothing here sells or grants
-    /// currency.
+    /// the manager wakes, written then if it is missing, and written whenever a balance changes.
+    /// Nothing here sells or grants currency.
     /// </summary>
     public class IAPInventoryManager : MonoBehaviour
     {
@@ -38,6 +38,10 @@ namespace Digicrafts.IAP.Pro
                         currencies[pair[0]] = new IAPCurrency(this, pair[0], int.Parse(pair[1]));
                     }
                 }
+            }
+            else
+            {
+                Save();
             }
         }
 
