@@ -91,14 +91,16 @@ public class BeamOverdrive : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides the enemy's end effect when it leaves the beam.
+    /// Hides the enemy's end effect when it leaves the beam. An enemy that got no stay step, or
+    /// whose effect was reused for another enemy, has none to hide.
     /// </summary>
     void OnTriggerExit(Collider other)
     {
         if (other.gameObject.layer == 8)
         {
             var beamEnd = other.gameObject.transform.Find("BeamLaserEndOverdrive(Clone)");
-            beamEnd.gameObject.SetActive(false);
+            if (beamEnd)
+                beamEnd.gameObject.SetActive(false);
         }
     }
     void OnDisable()

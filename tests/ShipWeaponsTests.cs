@@ -160,7 +160,8 @@ public class ShipWeaponsTests : SceneTest
         Host.Run(0.1f);
         Assert.Equal((8, 98, 100), (near.gameObject.layer, near.live, far.live));
         Assert.Equal(7.25f, line.GetPosition(1).z);
-        Assert.Equal(7.25f, beam.GetComponentInChildren<ParticleSystem>().shape.length);
+        // The sparkles take the cast's distance from the muzzle (z -2.2), not the hit's z.
+        Assert.Equal(8.95f, beam.GetComponentInChildren<ParticleSystem>().shape.length, 3);
         Host.Run(0.35f);
         Assert.Equal(98, near.live);
         Host.Run(0.2f);
@@ -191,6 +192,24 @@ public class ShipWeaponsTests : SceneTest
         Host.Run(0.2f);
         Assert.Equal((96, 96), (a.live, b.live));
         Assert.Equal(5, Ship.GetComponent<PlayerLive>().live);
+
+        // An enemy crossing the beam inside one physics step gets no stay, so no end effect, and
+        // leaves it without an error.
+        EnemyLive fast = Target(s, new Vector3(-3, 0, 6), 0.5f);
+        Scenes.Add<Rigidbody>(fast.gameObject).velocity = new Vector3(75, 0, 0);
+        var log = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            RunUntil(() => fast.transform.position.x > 3, 1);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Equal((8, 100), (fast.gameObject.layer, fast.live));
+        Assert.DoesNotContain("Exception", log.ToString());
 
         Host.Run(1);
         Assert.False(end.gameObject.activeSelf);
