@@ -77,6 +77,11 @@ public class GPG_CloudSaveSystem : MonoBehaviour {
 				SaveDataLocalToSaveCloud();
 				
 				byte[] savedData = SaveByte;
+				if (savedData == null)
+				{
+					Debug.Log("No local save to send yet");
+					return;
+				}
 				Debug.Log("Length Bytes Save 1" + savedData.Length);
 				
 				SavedGameMetadataUpdate.Builder builder = new SavedGameMetadataUpdate.Builder();
@@ -104,14 +109,17 @@ public class GPG_CloudSaveSystem : MonoBehaviour {
 				SaveDataIAPLocalToSaveCloudIAP();
 				
 				byte[] savedData = SaveByteIAP;
+				if (savedData == null)
+				{
+					Debug.Log("No local IAP save to send yet");
+					return;
+				}
 				Debug.Log("Length Bytes Save 2" + savedData.Length);
 				
 				SavedGameMetadataUpdate.Builder builder = new SavedGameMetadataUpdate.Builder();
 				SavedGameMetadataUpdate updatedMetadata = builder.Build();
 
 				((PlayGamesPlatform)Social.Active).SavedGame.CommitUpdate(game, updatedMetadata, savedData, SavedGameWritten);
-
-				saveComplete.SetActive (true);
 			}
 			else
 			{
@@ -185,6 +193,7 @@ public class GPG_CloudSaveSystem : MonoBehaviour {
 		if (status == SavedGameRequestStatus.Success)
 		{
 			Debug.Log("Game " + game.Description + " written");
+			saveComplete.SetActive (true);
 		}
 		else
 		{
@@ -209,9 +218,9 @@ public class GPG_CloudSaveSystem : MonoBehaviour {
 	{
 		if (other != null)
 		{
-			SaveByte = other;
+			SaveByteIAP = other;
 			
-			CloudSaveIAPToLocalSaveIAP(SaveByte);
+			CloudSaveIAPToLocalSaveIAP(SaveByteIAP);
 			loadComplete.SetActive (true);
 		} else {
 			Debug.Log("Loaded save string doesn't have any content");
@@ -306,7 +315,10 @@ public class GPG_CloudSaveSystem : MonoBehaviour {
 			                                      {
 				if (status != SelectUIStatus.SavedGameSelected)
 				{
-					ShowSaveSystemUI(user, callback);
+					// Opened again after an error, but not once the player closed it or nobody is
+					// signed in: it would answer the same at once, for ever.
+					if (status != SelectUIStatus.UserClosedUI && status != SelectUIStatus.AuthenticationError)
+						ShowSaveSystemUI(user, callback);
 					return;
 				}
 				

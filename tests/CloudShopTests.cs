@@ -165,6 +165,28 @@ public class CloudShopTests : SceneTest
     }
 
     [Fact]
+    public void SavingAfterACloudLoadWithTheLocalSaveGoneKeepsTheCloudProgress()
+    {
+        OpenMenu();
+        DataGame.instance.CoinsPlayer = 40;
+        DataGame.instance.SaveGame();
+        gpg.ButtonSave();
+        gpg.ButtonLoad();
+        File.Delete(Local("gamesave.save"));
+        gpg.ButtonSave();
+        Assert.Equal(40, SerializeClass.DeserializeSaveData(File.ReadAllBytes(Cloud("gamesave_starwings"))).CoinsPlayer);
+    }
+
+    [Fact]
+    public void ThePickerClosedOrSignedOutIsNotOpenedAgain()
+    {
+        OpenMenu();
+        cloud.showUI(); // signed out
+        gpg.Login();
+        cloud.showUI(); // nothing saved: the player closes it
+    }
+
+    [Fact]
     public void InstanceIapManagerCreatesTheInventoryAndTheShopSpendsCoins()
     {
         OpenMenu();

@@ -82,19 +82,24 @@ namespace GooglePlayGames
         }
 
         /// <summary>
-        /// Stands for the picker a player uses: with a signed-in user and at least one save, the
-        /// player picks the first save by name. Otherwise the picker stays open and nothing is
-        /// called back.
+        /// Stands for the picker a player uses: the player picks the first save by name, or closes
+        /// the picker when there is none.
         /// </summary>
         public void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI,
             bool showDeleteSaveUI, Action<SelectUIStatus, ISavedGameMetadata> callback)
         {
-            string first = user.authenticated && Directory.Exists(CloudFolder)
+            if (!user.authenticated)
+            {
+                callback(SelectUIStatus.AuthenticationError, null);
+                return;
+            }
+            string first = Directory.Exists(CloudFolder)
                 ? Directory.GetFiles(CloudFolder).Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal).FirstOrDefault()
                 : null;
             if (first == null)
             {
-                PlayGamesPlatform.Log("saved-game picker \"" + uiTitle + "\" open, nothing to pick");
+                PlayGamesPlatform.Log("saved-game picker \"" + uiTitle + "\" closed, nothing to pick");
+                callback(SelectUIStatus.UserClosedUI, null);
                 return;
             }
             PlayGamesPlatform.Log("saved game " + first + " picked in \"" + uiTitle + "\"");
