@@ -84,8 +84,8 @@ public class Beam : MonoBehaviour
             beamEnd.SetActive(false);
         }
 
-        // World z of the hit, not a distance. It is 0 on a miss, and beam_control reads it.
-        raycastLength = hit.point.z;
+        // The distance the cast went before the hit. It is 0 on a miss, and beam_control reads it.
+        raycastLength = hit.distance;
     }
 
     void OnDisable()

@@ -59,9 +59,9 @@ public class EnemyBeam : MonoBehaviour
                     // Any collider on EnemyLayer has to carry PlayerLive, or this throws.
                     hit.collider.GetComponent<PlayerLive>().TakeDamage(damage);
                 }
-                // Holds the hit's world Z, not the distance from the spawn point, and the sparkle
-                // control reads it.
-                raycastLength = hit.point.z;
+                // The distance the cast went before the hit, as the miss gives distanceLaser; the
+                // sparkle control reads it.
+                raycastLength = hit.distance;
             }
             else
             {

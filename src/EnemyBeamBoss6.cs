@@ -52,8 +52,9 @@ public class EnemyBeamBoss6 : MonoBehaviour
                 // Whatever is on EnemyLayer needs a PlayerLive component.
                 hit.collider.GetComponent<PlayerLive>().TakeDamage(damage);
             }
-            // World Z of the hit, which the boss sparkle control reads as a length.
-            raycastLength = hit.point.z;
+            // The distance the cast went before the hit, which the boss sparkle control reads as a
+            // length.
+            raycastLength = hit.distance;
         }
         else
         {

@@ -193,8 +193,8 @@ public class EffectsTests : SceneTest
 
         target.SetActive(true);
         Host.Run(1.05f);
-        // The sphere (radius 0.5) meets the box's near face at z 11.5.
-        Assert.Equal(11.5f, player.shape.length, 3);
+        // The sphere (radius 0.5) meets the box's near face at z 11.5, 11 along the cast.
+        Assert.Equal(11f, player.shape.length, 3);
         Assert.Equal(20f, enemy.shape.length);
 
         float t = Time.time;

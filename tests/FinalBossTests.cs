@@ -411,7 +411,7 @@ public class FinalBossTests : SceneTest
         Assert.Equal((1, 1), (Sound("SoundBlasterEnemy").playCount, Sound("SoundRocket").playCount));
 
         // Five beams 1.5 s apart, each 0.1 s after its lane's two drones attack, never the same lane
-        // twice running; the boss beam hurts at once and its sparkles take the hit's z.
+        // twice running; the boss beam hurts at once and its sparkles take the cast's distance.
         ship.transform.position = new Vector3(6, 0, -3);
         w.StartCoroutine("Laser");
         Host.Run(0.2f);
@@ -427,7 +427,7 @@ public class FinalBossTests : SceneTest
             {
                 ship.transform.position = new Vector3(lanes[lane].position.x, 0, -3);
                 Assert.InRange(Until(() => Life.live == 4), 0.01f, 0.05f);
-                Assert.Equal(-2.5f, beam.GetComponentInChildren<ParticleSystem>().shape.length, 3);
+                Assert.Equal(11f, beam.GetComponentInChildren<ParticleSystem>().shape.length, 3);
                 ship.transform.position = new Vector3(6, 0, -3);
             }
         }
