@@ -143,8 +143,15 @@ public class DataGame : MonoBehaviour
             // other types throws a SerializationException instead of loading.
             bf.Binder = new SaveDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/gamesave/gamesave.save", FileMode.Open);
-            SaveData save = (SaveData)bf.Deserialize(file);
-            file.Close();
+            SaveData save;
+            try
+            {
+                save = (SaveData)bf.Deserialize(file);
+            }
+            finally
+            {
+                file.Close();
+            }
 
             // Loaded collections replace the defaults outright. A ship or world added to the scene
             // later has no key until something adds one.

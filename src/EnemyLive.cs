@@ -80,8 +80,9 @@ public class EnemyLive : MonoBehaviour
         // of the enemy being disabled.
         particle.SetParent(transform.GetChild(0));
         mat.SetFloat("_TintRange", 0);
-        // The explosion is given the enemy's material with the hit tint cleared, so debris never
-        // shows the flash colour.
+        mat.SetFloat("_EmissionInt", 0);
+        // The explosion is given the enemy's material with the hit tint and glow cleared, so debris
+        // never shows the flash colour.
         particle.gameObject.GetComponent<ExplosionShip>().ChangeMaterial(mat);
         particle.SetParent(null);
     }

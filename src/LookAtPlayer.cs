@@ -10,7 +10,7 @@ public class LookAtPlayer : MonoBehaviour
 
     void Update()
     {
-        // Y is fixed at 0, so the enemy turns only around the vertical axis toward the player.
-        transform.LookAt(new Vector3(player.transform.position.x, 0, player.transform.position.z));
+        // The target keeps the enemy's own height, so it turns only around the vertical axis.
+        transform.LookAt(new Vector3(player.transform.position.x, transform.position.y, player.transform.position.z));
     }
 }

@@ -186,6 +186,7 @@ public class PoolObjects : MonoBehaviour
         flor05.gameObject.transform.SetParent(module05.gameObject.transform);
 
         //spawn and reuse level 0 module 7
+        RandonNumberModules();
         var module06 = PoolManager.instance.ReuseObject(modulesLevel[numberRandomModule], new Vector3(0, -35, 61.914f), modulesLevel[numberRandomModule].transform.rotation);
         RandonNumberFloraDetails();
         var flor06 = PoolManager.instance.ReuseObject(floras[numberRandomModule][numberRandonFloraDetails], module06.gameObject.transform.position, module06.gameObject.transform.rotation);
