@@ -161,55 +161,55 @@ public class AttackFinalBossWorld1 : MonoBehaviour
         soundAttackRocket.Play();
         // The rockets drop from a fixed height of 7 at z 0.8, facing the rocket prefab's rotation
         // turned 90 degrees about X, and fly along that facing.
-        PoolManager.ObjectInstance shotBlaster = PoolManager.instance.ReuseObject(rocket, new Vector3(p0, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
+        PoolManager.ObjectInstance shotRocket = PoolManager.instance.ReuseObject(rocket, new Vector3(p0, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
         // Unparenting keeps the rocket from inheriting the movement of an earlier parent from a
         // previous use.
-        shotBlaster.gameObject.transform.parent = null;
-        shotBlaster.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster.gameObject.transform.forward * speedRocket;
-        shotBlaster.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+        shotRocket.gameObject.transform.parent = null;
+        shotRocket.gameObject.GetComponent<Rigidbody>().velocity = shotRocket.gameObject.transform.forward * speedRocket;
+        shotRocket.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
 
         // Waves come 0.9 seconds apart: centre, then plus and minus p33, then -p66, centre and
         // p66, then plus and minus p33 again.
         yield return new WaitForSeconds(0.9f);
         soundAttackRocket.Play();
-        PoolManager.ObjectInstance shotBlaster1 = PoolManager.instance.ReuseObject(rocket, new Vector3(p33, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
-        shotBlaster1.gameObject.transform.parent = null;
-        shotBlaster1.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster1.gameObject.transform.forward * speedRocket;
-        shotBlaster1.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+        PoolManager.ObjectInstance shotRocket1 = PoolManager.instance.ReuseObject(rocket, new Vector3(p33, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
+        shotRocket1.gameObject.transform.parent = null;
+        shotRocket1.gameObject.GetComponent<Rigidbody>().velocity = shotRocket1.gameObject.transform.forward * speedRocket;
+        shotRocket1.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
 
-        PoolManager.ObjectInstance shotBlaster2 = PoolManager.instance.ReuseObject(rocket, new Vector3(-p33, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
-        shotBlaster2.gameObject.transform.parent = null;
-        shotBlaster2.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster2.gameObject.transform.forward * speedRocket;
-        shotBlaster2.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
-
-        yield return new WaitForSeconds(0.9f);
-        soundAttackRocket.Play();
-        PoolManager.ObjectInstance shotBlaster3 = PoolManager.instance.ReuseObject(rocket, new Vector3(-p66, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
-        shotBlaster3.gameObject.transform.parent = null;
-        shotBlaster3.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster3.gameObject.transform.forward * speedRocket;
-        shotBlaster3.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
-
-        PoolManager.ObjectInstance shotBlaster4 = PoolManager.instance.ReuseObject(rocket, new Vector3(p0, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
-        shotBlaster4.gameObject.transform.parent = null;
-        shotBlaster4.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster4.gameObject.transform.forward * speedRocket;
-        shotBlaster4.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
-
-        PoolManager.ObjectInstance shotBlaster5 = PoolManager.instance.ReuseObject(rocket, new Vector3(p66, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
-        shotBlaster5.gameObject.transform.parent = null;
-        shotBlaster5.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster5.gameObject.transform.forward * speedRocket;
-        shotBlaster5.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+        PoolManager.ObjectInstance shotRocket2 = PoolManager.instance.ReuseObject(rocket, new Vector3(-p33, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
+        shotRocket2.gameObject.transform.parent = null;
+        shotRocket2.gameObject.GetComponent<Rigidbody>().velocity = shotRocket2.gameObject.transform.forward * speedRocket;
+        shotRocket2.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
 
         yield return new WaitForSeconds(0.9f);
         soundAttackRocket.Play();
-        PoolManager.ObjectInstance shotBlaster6 = PoolManager.instance.ReuseObject(rocket, new Vector3(p33, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
-        shotBlaster6.gameObject.transform.parent = null;
-        shotBlaster6.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster6.gameObject.transform.forward * speedRocket;
-        shotBlaster6.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+        PoolManager.ObjectInstance shotRocket3 = PoolManager.instance.ReuseObject(rocket, new Vector3(-p66, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
+        shotRocket3.gameObject.transform.parent = null;
+        shotRocket3.gameObject.GetComponent<Rigidbody>().velocity = shotRocket3.gameObject.transform.forward * speedRocket;
+        shotRocket3.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
 
-        PoolManager.ObjectInstance shotBlaster7 = PoolManager.instance.ReuseObject(rocket, new Vector3(-p33, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
-        shotBlaster7.gameObject.transform.parent = null;
-        shotBlaster7.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster7.gameObject.transform.forward * speedRocket;
-        shotBlaster7.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+        PoolManager.ObjectInstance shotRocket4 = PoolManager.instance.ReuseObject(rocket, new Vector3(p0, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
+        shotRocket4.gameObject.transform.parent = null;
+        shotRocket4.gameObject.GetComponent<Rigidbody>().velocity = shotRocket4.gameObject.transform.forward * speedRocket;
+        shotRocket4.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+
+        PoolManager.ObjectInstance shotRocket5 = PoolManager.instance.ReuseObject(rocket, new Vector3(p66, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
+        shotRocket5.gameObject.transform.parent = null;
+        shotRocket5.gameObject.GetComponent<Rigidbody>().velocity = shotRocket5.gameObject.transform.forward * speedRocket;
+        shotRocket5.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+
+        yield return new WaitForSeconds(0.9f);
+        soundAttackRocket.Play();
+        PoolManager.ObjectInstance shotRocket6 = PoolManager.instance.ReuseObject(rocket, new Vector3(p33, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
+        shotRocket6.gameObject.transform.parent = null;
+        shotRocket6.gameObject.GetComponent<Rigidbody>().velocity = shotRocket6.gameObject.transform.forward * speedRocket;
+        shotRocket6.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+
+        PoolManager.ObjectInstance shotRocket7 = PoolManager.instance.ReuseObject(rocket, new Vector3(-p33, 7f, 0.8f), rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
+        shotRocket7.gameObject.transform.parent = null;
+        shotRocket7.gameObject.GetComponent<Rigidbody>().velocity = shotRocket7.gameObject.transform.forward * speedRocket;
+        shotRocket7.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
     }
     /// <summary>
     /// Select the max width from the screen aspect

@@ -121,13 +121,13 @@ public class AttackFinalBossWorld4 : MonoBehaviour {
 
     public void RocketUp() {
         soundAttackRocket.Play();
-        PoolManager.ObjectInstance shotblaster1 = PoolManager.instance.ReuseObject(rocket, spawnAttack_Rocket1.position, spawnAttack_Rocket1.rotation);
+        PoolManager.ObjectInstance shotRocket1 = PoolManager.instance.ReuseObject(rocket, spawnAttack_Rocket1.position, spawnAttack_Rocket1.rotation);
         // This uses a fixed speed of 15, not speedRocket, and sets no damage, unlike RainRockets.
-        shotblaster1.gameObject.GetComponent<Rigidbody>().velocity = shotblaster1.gameObject.transform.forward * 15f;
+        shotRocket1.gameObject.GetComponent<Rigidbody>().velocity = shotRocket1.gameObject.transform.forward * 15f;
 
-        PoolManager.ObjectInstance shotblaster2 = PoolManager.instance.ReuseObject(rocket, spawnAttack_Rocket2.position, spawnAttack_Rocket2.rotation);
+        PoolManager.ObjectInstance shotRocket2 = PoolManager.instance.ReuseObject(rocket, spawnAttack_Rocket2.position, spawnAttack_Rocket2.rotation);
         // Each rocket flies along its own muzzle's forward.
-        shotblaster2.gameObject.GetComponent<Rigidbody>().velocity = shotblaster2.gameObject.transform.forward * 15f;
+        shotRocket2.gameObject.GetComponent<Rigidbody>().velocity = shotRocket2.gameObject.transform.forward * 15f;
 
     }
 
@@ -140,66 +140,66 @@ public class AttackFinalBossWorld4 : MonoBehaviour {
         soundAttackRocket.Play();
         // A 90 degree pitch turns the prefab's forward to point downward, and the velocity below
         // follows that forward.
-        PoolManager.ObjectInstance shotBlaster = PoolManager.instance.ReuseObject(rocket, new Vector3(p0, 7f, 0.8f),
+        PoolManager.ObjectInstance shotRocket = PoolManager.instance.ReuseObject(rocket, new Vector3(p0, 7f, 0.8f),
             rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
         // The rocket is unparented so its fall does not follow whatever object the pool had it
         // under.
-        shotBlaster.gameObject.transform.parent = null;
-        shotBlaster.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster.gameObject.transform.forward * speedRocket;
+        shotRocket.gameObject.transform.parent = null;
+        shotRocket.gameObject.GetComponent<Rigidbody>().velocity = shotRocket.gameObject.transform.forward * speedRocket;
         // Damage is set on every reuse because pooled rockets keep the value from their previous
         // use.
-        shotBlaster.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+        shotRocket.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
 
         yield return new WaitForSeconds(0.9f);
 
         soundAttackRocket.Play();
-        PoolManager.ObjectInstance shotBlaster1 = PoolManager.instance.ReuseObject(rocket, new Vector3(p33, 7f, 0.8f),
+        PoolManager.ObjectInstance shotRocket1 = PoolManager.instance.ReuseObject(rocket, new Vector3(p33, 7f, 0.8f),
             rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
-        shotBlaster1.gameObject.transform.parent = null;
-        shotBlaster1.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster1.gameObject.transform.forward * speedRocket;
-        shotBlaster1.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+        shotRocket1.gameObject.transform.parent = null;
+        shotRocket1.gameObject.GetComponent<Rigidbody>().velocity = shotRocket1.gameObject.transform.forward * speedRocket;
+        shotRocket1.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
 
-        PoolManager.ObjectInstance shotBlaster2 = PoolManager.instance.ReuseObject(rocket, new Vector3(-p33, 7f, 0.8f),
+        PoolManager.ObjectInstance shotRocket2 = PoolManager.instance.ReuseObject(rocket, new Vector3(-p33, 7f, 0.8f),
           rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
-        shotBlaster2.gameObject.transform.parent = null;
-        shotBlaster2.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster2.gameObject.transform.forward * speedRocket;
-        shotBlaster2.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+        shotRocket2.gameObject.transform.parent = null;
+        shotRocket2.gameObject.GetComponent<Rigidbody>().velocity = shotRocket2.gameObject.transform.forward * speedRocket;
+        shotRocket2.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
 
         yield return new WaitForSeconds(0.9f);
 
         soundAttackRocket.Play();
-        PoolManager.ObjectInstance shotBlaster3 = PoolManager.instance.ReuseObject(rocket, new Vector3(-p66, 7f, 0.8f),
+        PoolManager.ObjectInstance shotRocket3 = PoolManager.instance.ReuseObject(rocket, new Vector3(-p66, 7f, 0.8f),
            rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
-        shotBlaster3.gameObject.transform.parent = null;
-        shotBlaster3.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster3.gameObject.transform.forward * speedRocket;
-        shotBlaster3.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+        shotRocket3.gameObject.transform.parent = null;
+        shotRocket3.gameObject.GetComponent<Rigidbody>().velocity = shotRocket3.gameObject.transform.forward * speedRocket;
+        shotRocket3.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
 
-        PoolManager.ObjectInstance shotBlaster4 = PoolManager.instance.ReuseObject(rocket, new Vector3(p0, 7f, 0.8f),
+        PoolManager.ObjectInstance shotRocket4 = PoolManager.instance.ReuseObject(rocket, new Vector3(p0, 7f, 0.8f),
             rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
-        shotBlaster4.gameObject.transform.parent = null;
-        shotBlaster4.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster4.gameObject.transform.forward * speedRocket;
-        shotBlaster4.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+        shotRocket4.gameObject.transform.parent = null;
+        shotRocket4.gameObject.GetComponent<Rigidbody>().velocity = shotRocket4.gameObject.transform.forward * speedRocket;
+        shotRocket4.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
 
-        PoolManager.ObjectInstance shotBlaster5 = PoolManager.instance.ReuseObject(rocket, new Vector3(p66, 7f, 0.8f),
+        PoolManager.ObjectInstance shotRocket5 = PoolManager.instance.ReuseObject(rocket, new Vector3(p66, 7f, 0.8f),
           rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
-        shotBlaster5.gameObject.transform.parent = null;
-        shotBlaster5.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster5.gameObject.transform.forward * speedRocket;
-        shotBlaster5.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+        shotRocket5.gameObject.transform.parent = null;
+        shotRocket5.gameObject.GetComponent<Rigidbody>().velocity = shotRocket5.gameObject.transform.forward * speedRocket;
+        shotRocket5.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
 
         yield return new WaitForSeconds(0.9f);
 
         soundAttackRocket.Play();
-        PoolManager.ObjectInstance shotBlaster6 = PoolManager.instance.ReuseObject(rocket, new Vector3(p33, 7f, 0.8f),
+        PoolManager.ObjectInstance shotRocket6 = PoolManager.instance.ReuseObject(rocket, new Vector3(p33, 7f, 0.8f),
           rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
-        shotBlaster6.gameObject.transform.parent = null;
-        shotBlaster6.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster6.gameObject.transform.forward * speedRocket;
-        shotBlaster6.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+        shotRocket6.gameObject.transform.parent = null;
+        shotRocket6.gameObject.GetComponent<Rigidbody>().velocity = shotRocket6.gameObject.transform.forward * speedRocket;
+        shotRocket6.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
 
-        PoolManager.ObjectInstance shotBlaster7 = PoolManager.instance.ReuseObject(rocket, new Vector3(-p33, 7f, 0.8f),
+        PoolManager.ObjectInstance shotRocket7 = PoolManager.instance.ReuseObject(rocket, new Vector3(-p33, 7f, 0.8f),
          rocket.transform.rotation * Quaternion.Euler(new Vector3(90, 0, 0)));
-        shotBlaster7.gameObject.transform.parent = null;
-        shotBlaster7.gameObject.GetComponent<Rigidbody>().velocity = shotBlaster7.gameObject.transform.forward * speedRocket;
-        shotBlaster7.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
+        shotRocket7.gameObject.transform.parent = null;
+        shotRocket7.gameObject.GetComponent<Rigidbody>().velocity = shotRocket7.gameObject.transform.forward * speedRocket;
+        shotRocket7.gameObject.GetComponent<EnemyRocket>().damage = damageRockect;
     }
 
     /// <summary>

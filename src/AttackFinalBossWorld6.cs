@@ -60,7 +60,7 @@ public class AttackFinalBossWorld6 : MonoBehaviour {
     int maxLive;
     Animator animator;
     bool changeLaser;
-    int number;
+    int lane;
     Camera cam;
     float aspect;
     float xMax;
@@ -147,83 +147,83 @@ public class AttackFinalBossWorld6 : MonoBehaviour {
 
         soundAttackRocket.Play();
 
-        var directionPlayer1 = (spawnAtackRocket1.transform.position - new Vector3(-p90,4,0)).normalized;
+        var directionRocket1 = (spawnAtackRocket1.transform.position - new Vector3(-p90,4,0)).normalized;
         // The rotation faces the flight direction, so each rocket points the way it moves.
-        PoolManager.ObjectInstance shotRocket1 = PoolManager.instance.ReuseObject(rocketSpecialLeft, spawnAtackRocket1.position, Quaternion.LookRotation(-directionPlayer1));
-        shotRocket1.gameObject.GetComponent<Rigidbody>().velocity = -directionPlayer1 * speedRocket;
+        PoolManager.ObjectInstance shotRocket1 = PoolManager.instance.ReuseObject(rocketSpecialLeft, spawnAtackRocket1.position, Quaternion.LookRotation(-directionRocket1));
+        shotRocket1.gameObject.GetComponent<Rigidbody>().velocity = -directionRocket1 * speedRocket;
 
-        var directionPlayer2 = (spawnAtackRocket2.transform.position - new Vector3(-p90,5,0)).normalized;
-        PoolManager.ObjectInstance shotRocket2 = PoolManager.instance.ReuseObject(rocketSpecialLeft, spawnAtackRocket2.position, Quaternion.LookRotation(-directionPlayer2));
-        shotRocket2.gameObject.GetComponent<Rigidbody>().velocity = -directionPlayer2 * speedRocket;
+        var directionRocket2 = (spawnAtackRocket2.transform.position - new Vector3(-p90,5,0)).normalized;
+        PoolManager.ObjectInstance shotRocket2 = PoolManager.instance.ReuseObject(rocketSpecialLeft, spawnAtackRocket2.position, Quaternion.LookRotation(-directionRocket2));
+        shotRocket2.gameObject.GetComponent<Rigidbody>().velocity = -directionRocket2 * speedRocket;
 
-        var directionPlayer3 = (spawnAtackRocket3.transform.position - new Vector3(p90,2,0)).normalized;
-        PoolManager.ObjectInstance shotRocket3 = PoolManager.instance.ReuseObject(rocketSpecialRight, spawnAtackRocket3.position, Quaternion.LookRotation(-directionPlayer3));
-        shotRocket3.gameObject.GetComponent<Rigidbody>().velocity = -directionPlayer3 * speedRocket;
+        var directionRocket3 = (spawnAtackRocket3.transform.position - new Vector3(p90,2,0)).normalized;
+        PoolManager.ObjectInstance shotRocket3 = PoolManager.instance.ReuseObject(rocketSpecialRight, spawnAtackRocket3.position, Quaternion.LookRotation(-directionRocket3));
+        shotRocket3.gameObject.GetComponent<Rigidbody>().velocity = -directionRocket3 * speedRocket;
 
-        var directionPlayer4 = (spawnAtackRocket4.transform.position - new Vector3(p90,1,0)).normalized;
-        PoolManager.ObjectInstance shotRocket4 = PoolManager.instance.ReuseObject(rocketSpecialRight, spawnAtackRocket4.position, Quaternion.LookRotation(-directionPlayer4));
-        shotRocket4.gameObject.GetComponent<Rigidbody>().velocity = -directionPlayer4 * speedRocket;
+        var directionRocket4 = (spawnAtackRocket4.transform.position - new Vector3(p90,1,0)).normalized;
+        PoolManager.ObjectInstance shotRocket4 = PoolManager.instance.ReuseObject(rocketSpecialRight, spawnAtackRocket4.position, Quaternion.LookRotation(-directionRocket4));
+        shotRocket4.gameObject.GetComponent<Rigidbody>().velocity = -directionRocket4 * speedRocket;
 
-        var directionPlayer5 = (spawnAtackRocket5.transform.position - new Vector3(-p90,-1,0)).normalized;
-        PoolManager.ObjectInstance shotRocket5 = PoolManager.instance.ReuseObject(rocketSpecialLeft, spawnAtackRocket5.position, Quaternion.LookRotation(-directionPlayer5));
-        shotRocket5.gameObject.GetComponent<Rigidbody>().velocity = -directionPlayer5 * speedRocket;
+        var directionRocket5 = (spawnAtackRocket5.transform.position - new Vector3(-p90,-1,0)).normalized;
+        PoolManager.ObjectInstance shotRocket5 = PoolManager.instance.ReuseObject(rocketSpecialLeft, spawnAtackRocket5.position, Quaternion.LookRotation(-directionRocket5));
+        shotRocket5.gameObject.GetComponent<Rigidbody>().velocity = -directionRocket5 * speedRocket;
 
-        var directionPlayer6 = (spawnAtackRocket6.transform.position - new Vector3(-p90,-2,0)).normalized;
-        PoolManager.ObjectInstance shotRocket6 = PoolManager.instance.ReuseObject(rocketSpecialLeft, spawnAtackRocket6.position, Quaternion.LookRotation(-directionPlayer6));
-        shotRocket6.gameObject.GetComponent<Rigidbody>().velocity = -directionPlayer6 * speedRocket;
+        var directionRocket6 = (spawnAtackRocket6.transform.position - new Vector3(-p90,-2,0)).normalized;
+        PoolManager.ObjectInstance shotRocket6 = PoolManager.instance.ReuseObject(rocketSpecialLeft, spawnAtackRocket6.position, Quaternion.LookRotation(-directionRocket6));
+        shotRocket6.gameObject.GetComponent<Rigidbody>().velocity = -directionRocket6 * speedRocket;
 
-        var directionPlayer7 = (spawnAtackRocket7.transform.position - new Vector3(p90,-5,0)).normalized;
-        PoolManager.ObjectInstance shotRocket7 = PoolManager.instance.ReuseObject(rocketSpecialRight, spawnAtackRocket7.position, Quaternion.LookRotation(-directionPlayer7));
-        shotRocket7.gameObject.GetComponent<Rigidbody>().velocity = -directionPlayer7 * speedRocket;
+        var directionRocket7 = (spawnAtackRocket7.transform.position - new Vector3(p90,-5,0)).normalized;
+        PoolManager.ObjectInstance shotRocket7 = PoolManager.instance.ReuseObject(rocketSpecialRight, spawnAtackRocket7.position, Quaternion.LookRotation(-directionRocket7));
+        shotRocket7.gameObject.GetComponent<Rigidbody>().velocity = -directionRocket7 * speedRocket;
 
-        var directionPlayer8 = (spawnAtackRocket8.transform.position - new Vector3(p90,-4,0)).normalized;
-        PoolManager.ObjectInstance shotRocket8 = PoolManager.instance.ReuseObject(rocketSpecialRight, spawnAtackRocket8.position, Quaternion.LookRotation(-directionPlayer8));
-        shotRocket8.gameObject.GetComponent<Rigidbody>().velocity = -directionPlayer8 * speedRocket;
+        var directionRocket8 = (spawnAtackRocket8.transform.position - new Vector3(p90,-4,0)).normalized;
+        PoolManager.ObjectInstance shotRocket8 = PoolManager.instance.ReuseObject(rocketSpecialRight, spawnAtackRocket8.position, Quaternion.LookRotation(-directionRocket8));
+        shotRocket8.gameObject.GetComponent<Rigidbody>().velocity = -directionRocket8 * speedRocket;
     }
 
     /// <summary>
     /// Fires five beams 1.5 s apart in random lanes, with the same lane never picked twice in a
-    /// row. Random.Range with ints excludes the max, so number is 0, 1 or 2.
+    /// row. Random.Range with ints excludes the max, so lane is 0, 1 or 2.
     /// </summary>
     IEnumerator Laser()
     {
-        number = Random.Range(0, 3);
-        int lastNumber = number;
+        lane = Random.Range(0, 3);
+        int lastLane = lane;
         LaserSelect();
         yield return new WaitForSeconds(1.5f);
         
-        number = Random.Range(0, 3);
+        lane = Random.Range(0, 3);
         // Rerolls until the lane differs from the last one. With three lanes this ends quickly.
-        while(number == lastNumber)
+        while(lane == lastLane)
         {
-            number = Random.Range(0, 3);
+            lane = Random.Range(0, 3);
         }
-        lastNumber = number;
+        lastLane = lane;
         LaserSelect();
         yield return new WaitForSeconds(1.5f);
 
-        number = Random.Range(0, 3);
-        while (number == lastNumber)
+        lane = Random.Range(0, 3);
+        while (lane == lastLane)
         {
-            number = Random.Range(0, 3);
+            lane = Random.Range(0, 3);
         }
-        lastNumber = number;
+        lastLane = lane;
         LaserSelect();
         yield return new WaitForSeconds(1.5f);
 
-        number = Random.Range(0, 3);
-        while (number == lastNumber)
+        lane = Random.Range(0, 3);
+        while (lane == lastLane)
         {
-            number = Random.Range(0, 3);
+            lane = Random.Range(0, 3);
         }
-        lastNumber = number;
+        lastLane = lane;
         LaserSelect();
         yield return new WaitForSeconds(1.5f);
 
-        number = Random.Range(0, 3);
-        while (number == lastNumber)
+        lane = Random.Range(0, 3);
+        while (lane == lastLane)
         {
-            number = Random.Range(0, 3);
+            lane = Random.Range(0, 3);
         }
         LaserSelect();
     }
@@ -233,7 +233,7 @@ public class AttackFinalBossWorld6 : MonoBehaviour {
     /// </summary>
     void LaserSelect()
     {
-        switch (number)
+        switch (lane)
         {
             case 0:
                 StartCoroutine(LaserIzq());

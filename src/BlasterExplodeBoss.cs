@@ -49,32 +49,32 @@ public class BlasterExplodeBoss : MonoBehaviour
     {
         // The rotation is taken from the prefab, not this object, so the burst pattern stays the
         // same whichever way the bomb is facing.
-        PoolManager.ObjectInstance rocket1 = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation * Quaternion.Euler(new Vector3(-90, 0, 0)));
+        PoolManager.ObjectInstance blaster1 = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation * Quaternion.Euler(new Vector3(-90, 0, 0)));
         // Speed comes from an int field, so only whole speeds can be set.
-        rocket1.gameObject.GetComponent<Rigidbody>().velocity = rocket1.gameObject.transform.forward * speedBlasterSecundary;
+        blaster1.gameObject.GetComponent<Rigidbody>().velocity = blaster1.gameObject.transform.forward * speedBlasterSecundary;
         // Every shot gets the same secondary damage as the direct hit.
-        rocket1.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
-        PoolManager.ObjectInstance rocket2 = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation *  Quaternion.Euler(new Vector3(90, 0, 0)));
-        rocket2.gameObject.GetComponent<Rigidbody>().velocity = rocket2.gameObject.transform.forward * speedBlasterSecundary;
-        rocket2.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
-        PoolManager.ObjectInstance rocket3a = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation *   Quaternion.Euler(new Vector3(0, 90, 0)));
-        rocket3a.gameObject.GetComponent<Rigidbody>().velocity = rocket3a.gameObject.transform.forward * speedBlasterSecundary;
-        rocket3a.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
-        PoolManager.ObjectInstance rocket3d = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation *   Quaternion.Euler(new Vector3(0, -90, 0)));
-        rocket3d.gameObject.GetComponent<Rigidbody>().velocity = rocket3d.gameObject.transform.forward * speedBlasterSecundary;
-        rocket3d.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
-        PoolManager.ObjectInstance rocket1b = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation *  Quaternion.Euler(new Vector3(-45, 90, -90)));
-        rocket1b.gameObject.GetComponent<Rigidbody>().velocity = rocket1b.gameObject.transform.forward * speedBlasterSecundary;
-        rocket1b.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
-        PoolManager.ObjectInstance rocket1c = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation *  Quaternion.Euler(new Vector3(-45, -90, 0)));
-        rocket1c.gameObject.GetComponent<Rigidbody>().velocity = rocket1c.gameObject.transform.forward * speedBlasterSecundary;
-        rocket1c.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
-        PoolManager.ObjectInstance rocket1d = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation *  Quaternion.Euler(new Vector3(45, 90, -90)));
-        rocket1d.gameObject.GetComponent<Rigidbody>().velocity = rocket1d.gameObject.transform.forward * speedBlasterSecundary;
-        rocket1d.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
-        PoolManager.ObjectInstance rocket1e = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation *  Quaternion.Euler(new Vector3(45, -90, 0)));
-        rocket1e.gameObject.GetComponent<Rigidbody>().velocity = rocket1e.gameObject.transform.forward * speedBlasterSecundary;
-        rocket1e.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
+        blaster1.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
+        PoolManager.ObjectInstance blaster2 = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation *  Quaternion.Euler(new Vector3(90, 0, 0)));
+        blaster2.gameObject.GetComponent<Rigidbody>().velocity = blaster2.gameObject.transform.forward * speedBlasterSecundary;
+        blaster2.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
+        PoolManager.ObjectInstance blaster3a = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation *   Quaternion.Euler(new Vector3(0, 90, 0)));
+        blaster3a.gameObject.GetComponent<Rigidbody>().velocity = blaster3a.gameObject.transform.forward * speedBlasterSecundary;
+        blaster3a.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
+        PoolManager.ObjectInstance blaster3d = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation *   Quaternion.Euler(new Vector3(0, -90, 0)));
+        blaster3d.gameObject.GetComponent<Rigidbody>().velocity = blaster3d.gameObject.transform.forward * speedBlasterSecundary;
+        blaster3d.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
+        PoolManager.ObjectInstance blaster1b = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation *  Quaternion.Euler(new Vector3(-45, 90, -90)));
+        blaster1b.gameObject.GetComponent<Rigidbody>().velocity = blaster1b.gameObject.transform.forward * speedBlasterSecundary;
+        blaster1b.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
+        PoolManager.ObjectInstance blaster1c = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation *  Quaternion.Euler(new Vector3(-45, -90, 0)));
+        blaster1c.gameObject.GetComponent<Rigidbody>().velocity = blaster1c.gameObject.transform.forward * speedBlasterSecundary;
+        blaster1c.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
+        PoolManager.ObjectInstance blaster1d = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation *  Quaternion.Euler(new Vector3(45, 90, -90)));
+        blaster1d.gameObject.GetComponent<Rigidbody>().velocity = blaster1d.gameObject.transform.forward * speedBlasterSecundary;
+        blaster1d.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
+        PoolManager.ObjectInstance blaster1e = PoolManager.instance.ReuseObject(blaster, transform.position + new Vector3(0, 0, 0.7f), blaster.transform.rotation *  Quaternion.Euler(new Vector3(45, -90, 0)));
+        blaster1e.gameObject.GetComponent<Rigidbody>().velocity = blaster1e.gameObject.transform.forward * speedBlasterSecundary;
+        blaster1e.gameObject.GetComponent<EnemyBlaster>().damage = damageSecundary;
 
     }
 }

@@ -9,7 +9,7 @@ public class BossMovement12 : MonoBehaviour
     public float speed;
     public Vector3 target1;
     public Vector3 target2;
-    private bool pos = true;
+    private bool towardTarget1 = true;
 
 
     void Start()
@@ -18,32 +18,32 @@ public class BossMovement12 : MonoBehaviour
 
     void Update()
     {
-        if (pos)
+        if (towardTarget1)
         {
             float step = speed * Time.deltaTime;
             transform.position = Vector3.MoveTowards(transform.position, target1, step);
             // A new coroutine starts every frame, so many waits overlap; the phase flips roughly
             // eight seconds after a phase began and again soon after.
-            StartCoroutine(Example1());
+            StartCoroutine(SwitchToTarget2());
         }
         else
         {
             float step = speed * Time.deltaTime;
             transform.position = Vector3.MoveTowards(transform.position, target2, step);
-            StartCoroutine(Example2());
+            StartCoroutine(SwitchToTarget1());
         }
     }
 
-    IEnumerator Example1()
+    IEnumerator SwitchToTarget2()
     {
         yield return new WaitForSeconds(8f);
-        pos = false;
+        towardTarget1 = false;
 
     }
-    IEnumerator Example2()
+    IEnumerator SwitchToTarget1()
     {
         yield return new WaitForSeconds(8f);
-        pos = true;
+        towardTarget1 = true;
 
     }
 }

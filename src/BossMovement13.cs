@@ -11,7 +11,7 @@ public class BossMovement13 : MonoBehaviour
     public float initialSpeed;
     public Vector3 startPos;
     public Vector3 target1;
-    private bool pos = true;
+    private bool gliding = true;
 
 
     void Start()
@@ -20,11 +20,11 @@ public class BossMovement13 : MonoBehaviour
     }
     void Update()
     {
-        if (pos)
+        if (gliding)
         {
             float step = initialSpeed * Time.deltaTime;
             transform.position = Vector3.MoveTowards(transform.position, target1, step);
-            StartCoroutine(Example1());
+            StartCoroutine(SwitchToSway());
         }
         else
         {
@@ -36,11 +36,11 @@ public class BossMovement13 : MonoBehaviour
         }
     }
 
-    IEnumerator Example1()
+    IEnumerator SwitchToSway()
     {
         // Like the move above, coroutines stack each frame; the first one to finish switches to
         // the sway.
         yield return new WaitForSeconds(2f);
-        pos = false;
+        gliding = false;
     }
 }

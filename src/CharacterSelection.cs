@@ -127,13 +127,13 @@ public class CharacterSelection : MonoBehaviour
     /// </summary>
     void Stats()
     {
-        var lvl = characterList[index].GetComponent<ModelShip>().ShipPrefab.GetComponent<PlayerStats>();
-        BlasterLvl = lvl.blasterLvl;
-        RocketLvl = lvl.rocketLvl;
-        BeamLvl = lvl.beamLvl;
-        DronLvl = lvl.dronLvl;
-        MagnetLvl = lvl.magnetLvl;
-        ShieldLvl = lvl.shield;
+        var playerStats = characterList[index].GetComponent<ModelShip>().ShipPrefab.GetComponent<PlayerStats>();
+        BlasterLvl = playerStats.blasterLvl;
+        RocketLvl = playerStats.rocketLvl;
+        BeamLvl = playerStats.beamLvl;
+        DronLvl = playerStats.dronLvl;
+        MagnetLvl = playerStats.magnetLvl;
+        ShieldLvl = playerStats.shield;
         LiveLvl = characterList[index].GetComponent<ModelShip>().ShipPrefab.GetComponent<PlayerLive>().live;
         NameShip = characterList[index].GetComponent<ModelShip>().nameShip;
 

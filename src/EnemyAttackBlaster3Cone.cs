@@ -26,18 +26,18 @@ public class EnemyAttackBlaster3Cone : MonoBehaviour
     /// </summary>
     private void LauncherBlaster()
     {
-        var rocket1 = PoolManager.instance.ReuseObject(blasterEnemy, spawnAtack.position, spawnAtack.rotation);
+        var blaster1 = PoolManager.instance.ReuseObject(blasterEnemy, spawnAtack.position, spawnAtack.rotation);
         // Pooled objects keep their old velocity, so it is set again on every reuse, along the
         // rotated forward.
-        rocket1.gameObject.GetComponent<Rigidbody>().velocity = rocket1.gameObject.transform.forward * speedBlaster;
+        blaster1.gameObject.GetComponent<Rigidbody>().velocity = blaster1.gameObject.transform.forward * speedBlaster;
         // Damage is written on each reuse because the pooled shot may still hold a value from
         // another shooter.
-        rocket1.gameObject.GetComponent<EnemyBlaster>().damage = damage;
-        var rocket2 = PoolManager.instance.ReuseObject(blasterEnemy, spawnAtack.position, spawnAtack.rotation * Quaternion.Euler(new Vector3(0, -10, 0)));
-        rocket2.gameObject.GetComponent<Rigidbody>().velocity = rocket2.gameObject.transform.forward * speedBlaster;
-        rocket2.gameObject.GetComponent<EnemyBlaster>().damage = damage;
-        var rocket3 = PoolManager.instance.ReuseObject(blasterEnemy, spawnAtack.position, spawnAtack.rotation * Quaternion.Euler(new Vector3(0, 10, 0)));
-        rocket3.gameObject.GetComponent<Rigidbody>().velocity = rocket3.gameObject.transform.forward * speedBlaster;
-        rocket3.gameObject.GetComponent<EnemyBlaster>().damage = damage;
+        blaster1.gameObject.GetComponent<EnemyBlaster>().damage = damage;
+        var blaster2 = PoolManager.instance.ReuseObject(blasterEnemy, spawnAtack.position, spawnAtack.rotation * Quaternion.Euler(new Vector3(0, -10, 0)));
+        blaster2.gameObject.GetComponent<Rigidbody>().velocity = blaster2.gameObject.transform.forward * speedBlaster;
+        blaster2.gameObject.GetComponent<EnemyBlaster>().damage = damage;
+        var blaster3 = PoolManager.instance.ReuseObject(blasterEnemy, spawnAtack.position, spawnAtack.rotation * Quaternion.Euler(new Vector3(0, 10, 0)));
+        blaster3.gameObject.GetComponent<Rigidbody>().velocity = blaster3.gameObject.transform.forward * speedBlaster;
+        blaster3.gameObject.GetComponent<EnemyBlaster>().damage = damage;
     }
 }

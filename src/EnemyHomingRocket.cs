@@ -85,9 +85,9 @@ public class EnemyHomingRocket : MonoBehaviour {
 		/// Unparents the trail so it stays visible for one second after the rocket is deactivated.
 		/// </summary>
 		public void DetachTrail () {
-		Transform explosionChild = this.transform.Find("Enemy_rocket_smoke_trail(Clone)"); 
-		explosionChild.transform.SetParent(null);
-		Destroy(explosionChild.gameObject, 1f);
+		Transform trailChild = this.transform.Find("Enemy_rocket_smoke_trail(Clone)"); 
+		trailChild.transform.SetParent(null);
+		Destroy(trailChild.gameObject, 1f);
 	}
 	
 	void OnDisable ()

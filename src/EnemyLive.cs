@@ -122,8 +122,8 @@ public class EnemyLive : MonoBehaviour
             menuInterface.Coins(coinsBoss);
             Transform player = GameObject.FindGameObjectWithTag("Player").transform;
             // Coin text appears 3 units along Z from the player, not at the boss.
-            var score = PoolManager.instance.ReuseObject(TextCoins, player.position + new Vector3(0, 0, 3), TextScore.transform.rotation);
-            score.gameObject.GetComponent<TextInterface>().LaunchText("+" + coinsBoss.ToString());
+            var coinsText = PoolManager.instance.ReuseObject(TextCoins, player.position + new Vector3(0, 0, 3), TextScore.transform.rotation);
+            coinsText.gameObject.GetComponent<TextInterface>().LaunchText("+" + coinsBoss.ToString());
             GoFinish maneFinish = GetComponent<GoFinish>();
             maneFinish.ActiveScore();
         }

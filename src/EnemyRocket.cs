@@ -35,9 +35,9 @@ public class EnemyRocket : MonoBehaviour {
 		/// "(Clone)".
 		/// </summary>
 		public void DetachTrail () {
-		Transform explosionChild = this.transform.Find("Enemy_rocket_smoke_trail(Clone)"); 
-		explosionChild.transform.SetParent(null);
-		Destroy(explosionChild.gameObject, 1f);
+		Transform trailChild = this.transform.Find("Enemy_rocket_smoke_trail(Clone)"); 
+		trailChild.transform.SetParent(null);
+		Destroy(trailChild.gameObject, 1f);
 	}
 	
 	public void Explode()

@@ -43,17 +43,17 @@ public class ExplodeXRocket : MonoBehaviour
     {
 
         //1
-        var blasterInstanceLeftTop = PoolManager.instance.ReuseObject(rocketHomming, transform.position + new Vector3(0, 0, 0.7f), rocketHomming.transform.rotation * Quaternion.Euler(new Vector3(-90, 0f, 0f)));
+        var rocketInstanceTop = PoolManager.instance.ReuseObject(rocketHomming, transform.position + new Vector3(0, 0, 0.7f), rocketHomming.transform.rotation * Quaternion.Euler(new Vector3(-90, 0f, 0f)));
         // These values are set after reuse and stay on the pooled rocket, so other spawners using
         // the same prefab must set their own.
-        blasterInstanceLeftTop.gameObject.GetComponent<EnemyHomingRocket>().speedRocket = 5;
+        rocketInstanceTop.gameObject.GetComponent<EnemyHomingRocket>().speedRocket = 5;
         // A stop distance of 2.5 makes the rocket stop steering only very close to the player.
-        blasterInstanceLeftTop.gameObject.GetComponent<EnemyHomingRocket>().distanceStopRotate = 2.5f;
+        rocketInstanceTop.gameObject.GetComponent<EnemyHomingRocket>().distanceStopRotate = 2.5f;
 
         //2
-        var blasterInstanceLeftBotton = PoolManager.instance.ReuseObject(rocketHomming, transform.position + new Vector3(0, 0, 0.7f), rocketHomming.transform.rotation * Quaternion.Euler(new Vector3(90f, 0f, 0f)));
-        blasterInstanceLeftBotton.gameObject.GetComponent<EnemyHomingRocket>().speedRocket = 5;
-        blasterInstanceLeftBotton.gameObject.GetComponent<EnemyHomingRocket>().distanceStopRotate = 2.5f;
+        var rocketInstanceBottom = PoolManager.instance.ReuseObject(rocketHomming, transform.position + new Vector3(0, 0, 0.7f), rocketHomming.transform.rotation * Quaternion.Euler(new Vector3(90f, 0f, 0f)));
+        rocketInstanceBottom.gameObject.GetComponent<EnemyHomingRocket>().speedRocket = 5;
+        rocketInstanceBottom.gameObject.GetComponent<EnemyHomingRocket>().distanceStopRotate = 2.5f;
 
 
 

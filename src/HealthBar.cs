@@ -56,9 +56,9 @@ public class HealthBar : MonoBehaviour {
 	/// Each point of healing turns the leftmost active grey pip green, so healing refills from the
 	/// left while damage empties from the right.
 	/// </summary>
-	public void Heal (int damage)
+	public void Heal (int amount)
 	{
-		for (int z = 0; z < damage; z++) {
+		for (int z = 0; z < amount; z++) {
 			for (int i = 0; i < maxHealthPoints; i++) {
 				if (this.transform.GetChild(i).gameObject.activeSelf && this.transform.GetChild(i).GetChild(0).GetComponent<Image>().color == grey) {
 						

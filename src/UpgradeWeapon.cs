@@ -7,7 +7,7 @@ public class UpgradeWeapon: MonoBehaviour
     public GameObject[] powerUpsType;
     public float timeChange;
 
-    private int number;
+    private int activeIndex;
 
     public UpgradeWeapon()
     {
@@ -32,8 +32,8 @@ public class UpgradeWeapon: MonoBehaviour
     void StartSelect()
     {
         // Int Range excludes the max, so the index stays within the array.
-        number = UnityEngine.Random.Range(0, powerUpsType.Length);
-        powerUpsType[number].SetActive(true);
+        activeIndex = UnityEngine.Random.Range(0, powerUpsType.Length);
+        powerUpsType[activeIndex].SetActive(true);
         StartCoroutine(ChangePowerUp());
     }
     
@@ -41,16 +41,16 @@ public class UpgradeWeapon: MonoBehaviour
     {
         yield return new WaitForSeconds(timeChange);
         
-        powerUpsType[number].SetActive(false);
-        number++;
+        powerUpsType[activeIndex].SetActive(false);
+        activeIndex++;
         
         // Wraps to the first type, e.g. with three types the order 1, 2, 0.
-        if (number >= powerUpsType.Length)
+        if (activeIndex >= powerUpsType.Length)
         {
-            number = 0;
+            activeIndex = 0;
         }
 
-        powerUpsType[number].SetActive(true);
+        powerUpsType[activeIndex].SetActive(true);
         // Chains itself so the cycle repeats until the object is disabled.
         StartCoroutine(ChangePowerUp());
     }

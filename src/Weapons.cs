@@ -841,14 +841,14 @@ public class Weapons : MonoBehaviour
     /// BeamLvl methods deactivate pooled beams instead of destroying them. Renaming it would make
     /// those calls bind to Object.Destroy and remove the instances from their pools.
     /// </summary>
-    public void Destroy(GameObject prefab, float timeLive)
+    public void Destroy(GameObject instance, float timeLive)
     {
-        StartCoroutine(TimerToDisable(prefab, timeLive));
+        StartCoroutine(TimerToDisable(instance, timeLive));
     }
-    IEnumerator TimerToDisable(GameObject prefab, float timeLive)
+    IEnumerator TimerToDisable(GameObject instance, float timeLive)
     {
         yield return new WaitForSeconds(timeLive);
-        prefab.gameObject.SetActive(false);
+        instance.gameObject.SetActive(false);
     }
     #endregion
 }

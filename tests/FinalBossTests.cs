@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Issue 5, jobs 3-4: the final bosses of worlds 1-6 in level World1_1, driven by their animation events, and the boss movers.</summary>
+/// <summary>The final bosses of worlds 1-6 in level World1_1, driven by their animation events, and the boss movers.</summary>
 public class FinalBossTests : SceneTest
 {
     Scenes s;
@@ -338,11 +338,11 @@ public class FinalBossTests : SceneTest
     [Fact]
     public void World5FiresHomingRocketsAimedShotsAlternatingBeamSetsAndARepeatingRing()
     {
-        Transform[] p = null;
+        Transform[] points = null;
         var w = Boss<AttackFinalBossWorld5>(b =>
         {
-            p = Points(b, "spawnAtackBullet", 1, N(8));
-            Array.ForEach(p, pt => pt.rotation = Quaternion.Euler(0, 45 * Array.IndexOf(p, pt), 0));
+            points = Points(b, "spawnAtackBullet", 1, N(8));
+            Array.ForEach(points, pt => pt.rotation = Quaternion.Euler(0, 45 * Array.IndexOf(points, pt), 0));
             (b.bulletNormal, b.rocketHomming, b.laser, b.laser1) = (Bullet("Shot5"), Homing("Homing5"), Beam("Beam5", 0), Beam("Beam5b", 0));
             (b.speedBlaster, b.speedRocketHomming) = (8, 6);
         });
@@ -353,9 +353,9 @@ public class FinalBossTests : SceneTest
         w.Shoot();
         for (int i = 0; i < 8; i += 2)
         {
-            EnemyHomingRocket r = At("Homing5", p[i].position).GetComponent<EnemyHomingRocket>();
+            EnemyHomingRocket r = At("Homing5", points[i].position).GetComponent<EnemyHomingRocket>();
             Assert.Equal((6f, 4f), (r.speedRocket, r.distanceStopRotate));
-            Aimed("Shot5", p[i + 1], ShipAt, 8);
+            Aimed("Shot5", points[i + 1], ShipAt, 8);
         }
 
         // Beams take points 1, 2 (laser) and 5, 6 (laser1), then 3, 4 and 7, 8; all end after 8 s.
@@ -369,7 +369,7 @@ public class FinalBossTests : SceneTest
         Host.Run(0.1f);
         w.InvokeShotCircle();
         Host.Frame();
-        Assert.All(p, pt => Near(pt.forward * 8, Vel(At("Shot5", pt.position))));
+        Assert.All(points, pt => Near(pt.forward * 8, Vel(At("Shot5", pt.position))));
         Host.Run(1.05f);
         w.StopInvokeShotCircle();
         Host.Run(1);

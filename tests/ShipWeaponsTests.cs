@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Issue 3, level core: the chosen ship in level World1_1 and its weapons.</summary>
+/// <summary>The chosen ship in level World1_1 and its weapons.</summary>
 public class ShipWeaponsTests : SceneTest
 {
     static GameObject Ship => GameObject.FindGameObjectWithTag("Player");
@@ -179,18 +179,18 @@ public class ShipWeaponsTests : SceneTest
     public void BeamOverdriveDamagesEachLayer8EnemyInsideItEveryHalfSecond()
     {
         Scenes s = Level(beam: 5);
-        EnemyLive a = Target(s, new Vector3(0, 0, 4));
-        EnemyLive b = Target(s, new Vector3(0, 0, 10));
+        EnemyLive near = Target(s, new Vector3(0, 0, 4));
+        EnemyLive far = Target(s, new Vector3(0, 0, 10));
         // Past the Boundary the enemy keeps layer 0, so the beam leaves it alone.
         EnemyLive outside = Target(s, new Vector3(0, 0, 24));
         Host.Run(0.1f);
-        Assert.Equal((98, 98, 100, 0), (a.live, b.live, outside.live, outside.gameObject.layer));
-        Transform end = a.transform.Find("BeamLaserEndOverdrive(Clone)");
+        Assert.Equal((98, 98, 100, 0), (near.live, far.live, outside.live, outside.gameObject.layer));
+        Transform end = near.transform.Find("BeamLaserEndOverdrive(Clone)");
         Assert.True(end.gameObject.activeSelf);
         Host.Run(0.35f);
-        Assert.Equal((98, 98), (a.live, b.live));
+        Assert.Equal((98, 98), (near.live, far.live));
         Host.Run(0.2f);
-        Assert.Equal((96, 96), (a.live, b.live));
+        Assert.Equal((96, 96), (near.live, far.live));
         Assert.Equal(5, Ship.GetComponent<PlayerLive>().live);
 
         // An enemy crossing the beam inside one physics step gets no stay, so no end effect, and
