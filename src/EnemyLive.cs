@@ -124,8 +124,7 @@ public class EnemyLive : MonoBehaviour
             // Coin text appears 3 units along Z from the player, not at the boss.
             var coinsText = PoolManager.instance.ReuseObject(TextCoins, player.position + new Vector3(0, 0, 3), TextScore.transform.rotation);
             coinsText.gameObject.GetComponent<TextInterface>().LaunchText("+" + coinsBoss.ToString());
-            GoFinish maneFinish = GetComponent<GoFinish>();
-            maneFinish.ActiveScore();
+            GetComponent<GoFinish>().ActiveScore();
         }
     }
 

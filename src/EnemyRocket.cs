@@ -11,7 +11,7 @@ public class EnemyRocket : MonoBehaviour {
 	public GameObject explosion;
 	
 	void OnEnable(){
-			GameObject tr = Instantiate(trail, this.transform.position, trail.transform.rotation) as GameObject;
+			GameObject tr = Instantiate(trail, this.transform.position, trail.transform.rotation);
 			tr.transform.SetParent(this.transform);
 			tr.transform.localScale = new Vector3 (1.5f, 1.5f, 1.5f);
 	}

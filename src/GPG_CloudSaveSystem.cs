@@ -154,10 +154,9 @@ public class GPG_CloudSaveSystem : MonoBehaviour {
 		}
 		
 		Debug.Log("Decoding cloud data from bytes.");
-		byte[] result = cloudData;
 		
 		Debug.Log("Merging with existing game progress.");
-		MergeWith(result);  //merge the save data
+		MergeWith(cloudData);  //merge the save data
 	} // End Proccess Data
 
 	void SavedGameLoadedIAP(SavedGameRequestStatus status, byte[] data)
@@ -182,10 +181,9 @@ public class GPG_CloudSaveSystem : MonoBehaviour {
 		}
 		
 		Debug.Log("Decoding cloud data from bytes.");
-		byte[] result = cloudData;
 		
 		Debug.Log("Merging with existing game progress.");
-		MergeWithIAP(result);  //merge the save data
+		MergeWithIAP(cloudData);  //merge the save data
 	} // End Proccess Data
 
 	void SavedGameWritten(SavedGameRequestStatus status, ISavedGameMetadata game)
@@ -264,8 +262,7 @@ public class GPG_CloudSaveSystem : MonoBehaviour {
 			file.Close ();
 			Debug.Log ("open gamesave.save");
 			
-			byte[] bytes = SerializeClass.SerializeToByteArray(save);
-			SaveByte = bytes;
+			SaveByte = SerializeClass.SerializeToByteArray(save);
 			
 			Debug.Log(SaveByte.Length);
 		}
@@ -285,8 +282,7 @@ public class GPG_CloudSaveSystem : MonoBehaviour {
 			stream.Close ();
 			Debug.Log ("open data.dat");
 			
-			byte[] bytes = SerializeClass.SerializeToByteArray(stringSaveIAP);
-			SaveByteIAP = bytes;
+			SaveByteIAP = SerializeClass.SerializeToByteArray(stringSaveIAP);
 			
 			Debug.Log(SaveByteIAP.Length);
 		}

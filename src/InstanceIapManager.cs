@@ -6,7 +6,7 @@ public class InstanceIapManager : MonoBehaviour {
 
 	void Awake ()
 	{
-		GameObject iapmanager = Instantiate (iapManagerPro) as GameObject;
+		GameObject iapmanager = Instantiate (iapManagerPro);
 		iapmanager.name = iapManagerPro.name;
 
 		Destroy (this.gameObject);

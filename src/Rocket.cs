@@ -20,7 +20,7 @@ public class Rocket : MonoBehaviour
 
     protected virtual void OnEnable()
     {
-        GameObject tr = Instantiate(trail, transform.position, trail.transform.rotation) as GameObject;
+        GameObject tr = Instantiate(trail, transform.position, trail.transform.rotation);
         tr.transform.SetParent(transform);
         tr.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
     }
