@@ -5,7 +5,7 @@ using UnityEngine;
 public class AlertSpawn : MonoBehaviour
 {
     /// <summary>
-    /// Blocks of ones flash their first child.
+    /// Shows the alerts after time seconds and flashes their first child.
     /// </summary>
     public void LaunchAlert(GameObject[] alert, float time)
     {

@@ -30,7 +30,7 @@ public class BlasterConeBurst : AttackList
     {
         // The volley runs as a coroutine on the pool manager, so it keeps firing after Execute
         // returns, and it depends on that object staying active.
-        PoolManager.instance.StartCoroutine(Cone(spawnAttack)); ;
+        PoolManager.instance.StartCoroutine(Cone(spawnAttack));
         return true;
     }
 

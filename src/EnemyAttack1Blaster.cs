@@ -8,7 +8,7 @@ public class EnemyAttack1Blaster : MonoBehaviour
 	public GameObject blasterEnemy;
 	public int damage;
 	/// <summary>
-	/// Default 20; the notes above list 30, 20 and 7 for the different ships.
+	/// Default 20; the notes in LauncherBlaster list 30, 20 and 7 for the different ships.
 	/// </summary>
 	public float speedBlaster = 20;
 	public float delayBlaster;

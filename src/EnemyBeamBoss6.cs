@@ -64,7 +64,7 @@ public class EnemyBeamBoss6 : MonoBehaviour
             line.SetPositions(positions);
             beam.SetActive(true);
 
-            raycastLength = distanceLaser; ;
+            raycastLength = distanceLaser;
         }
     }
 

@@ -13,7 +13,7 @@ public class MiniBoss52 : MonoBehaviour {
 
 	public GameObject blasterEnemy;
 	/// <summary>
-	/// blasterCañon and speedBlasterCañon are not read by the shown methods; every shot uses
+	/// blasterCañon and speedBlasterCañon are not read by any method here; every shot uses
 	/// blasterEnemy and speedBlaster.
 	/// </summary>
 	public GameObject blasterCañon;

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Issue 5, jobs 1-2: the mini-bosses in level World1_1, driven by the frame loop.</summary>
+/// <summary>The mini-bosses in level World1_1, driven by the frame loop.</summary>
 public class MiniBossTests : SceneTest
 {
     const int Damage = 7;

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Issue 3, jobs 3-5: pick-ups, the player's life and enemy death in level World1_1.</summary>
+/// <summary>Pick-ups, the player's life and enemy death in level World1_1.</summary>
 public class PickupLifeTests : SceneTest
 {
     static GameObject Ship => GameObject.FindGameObjectWithTag("Player");

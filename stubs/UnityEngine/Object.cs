@@ -50,7 +50,7 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
 
-        /// <summary>Clones a GameObject's whole hierarchy into the open scene (see Prefabs.Clone).</summary>
+        /// <summary>Clones a GameObject's whole hierarchy into the open scene (see Prefabs.Instantiate).</summary>
         public static T Instantiate<T>(T original) where T : Object
         {
             return Prefabs.Instantiate(original, null, null, null);
