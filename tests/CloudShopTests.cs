@@ -111,18 +111,8 @@ public class CloudShopTests : SceneTest
         Assert.Equal(120, Coins());
 
         // The picker offers the player's saves; the player picks the first one.
-        var log = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try
-        {
-            cloud.showUI();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Contains("gamesave_starwings picked in \"" + Social.localUser.userName + "'s saves\"", log.ToString());
+        string log = Captured(() => cloud.showUI());
+        Assert.Contains("gamesave_starwings picked in \"" + Social.localUser.userName + "'s saves\"", log);
     }
 
     [Fact]

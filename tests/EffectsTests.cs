@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using MelneNix;
 using UnityEngine;
 using UnityEngine.PostProcessing;
@@ -135,24 +134,17 @@ public class EffectsTests : SceneTest
 
         var dark = Make("Dark");
         dark.AddComponent<BetterLightScript>();
-        var console = new StringWriter();
-        TextWriter original = Console.Out;
-        Console.SetOut(console);
-        try
+        string console = Captured(() =>
         {
             dark.SetActive(true);
             Host.Run(0.5f);
-        }
-        finally
-        {
-            Console.SetOut(original);
-        }
+        });
 
         Assert.True(kept);
         Assert.True(light.intensity <= 0f);
         Assert.True(dark);
-        Assert.Contains("No light object found on Dark", console.ToString());
-        Assert.DoesNotContain("Exception", console.ToString());
+        Assert.Contains("No light object found on Dark", console);
+        Assert.DoesNotContain("Exception", console);
     }
 
     [Fact]

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using DG.Tweening;
 using UnityEngine;
@@ -104,22 +103,6 @@ public class MenuTests : SceneTest
     {
         var p = Object.FindObjectOfType<StatsInterface>();
         return string.Join(" ", new[] { p.nameText, p.blasterText, p.rocketText, p.beamText, p.dronText, p.magnetText, p.liveText }.Select(t => t.text));
-    }
-
-    static string Captured(System.Action act)
-    {
-        var old = System.Console.Out;
-        var writer = new StringWriter();
-        System.Console.SetOut(writer);
-        try
-        {
-            act();
-        }
-        finally
-        {
-            System.Console.SetOut(old);
-        }
-        return writer.ToString();
     }
 
     [Fact]

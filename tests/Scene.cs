@@ -41,6 +41,23 @@ public abstract class SceneTest : IDisposable
         return scenes;
     }
 
+    /// <summary>Runs act and returns what it wrote to the console.</summary>
+    protected static string Captured(Action act)
+    {
+        var old = Console.Out;
+        var writer = new System.IO.StringWriter();
+        Console.SetOut(writer);
+        try
+        {
+            act();
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        return writer.ToString();
+    }
+
     protected static AudioSource Sound(string name)
     {
         return GameObject.Find("Sounds/" + name).GetComponent<AudioSource>();

@@ -197,19 +197,9 @@ public class ShipWeaponsTests : SceneTest
         // leaves it without an error.
         EnemyLive fast = Target(s, new Vector3(-3, 0, 6), 0.5f);
         Scenes.Add<Rigidbody>(fast.gameObject).velocity = new Vector3(75, 0, 0);
-        var log = new System.IO.StringWriter();
-        System.IO.TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try
-        {
-            RunUntil(() => fast.transform.position.x > 3, 1);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        string log = Captured(() => RunUntil(() => fast.transform.position.x > 3, 1));
         Assert.Equal((8, 100), (fast.gameObject.layer, fast.live));
-        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.DoesNotContain("Exception", log);
 
         Host.Run(1);
         Assert.False(end.gameObject.activeSelf);
